@@ -11,6 +11,7 @@ using LVAcqInterfaces = RaltaLia.AcqInterfaces;
 
 using RaltaLia.LVDacEms;
 using RaltaLia.LVDacEms.LVEmsCommon;
+using LVEmsGlobal = RaltaLia.LVDacEms.LVEmsCommon.LVEmsGlobal;
 using RaltaLia.Instruments.CalsaRen;
 
 namespace RaltaLia.Instruments.CalsaRen
@@ -169,7 +170,7 @@ namespace RaltaLia.Instruments.CalsaRen
 			}
 			else
 			{
-				thyristorCtrlModule = new CalsaRenModule( new IntPtr( 0 ), new CalsaRenSettings(), 9200 );
+				thyristorCtrlModule = new CalsaRenModule( new IntPtr( 0 ), new CalsaRenSettings(), 9165 );
 				thyristorCtrlModule.Initialize();
 				instrument = new CalsaRen( thyristorCtrlModule, "tcp://" + "localhost" + ":" + 9165 + "/LVDacEmsAcq.rem", "", 0 );
 			}

@@ -7,6 +7,7 @@ using RaltaLia.Settings;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Localization;
 using RaltaLia.LVDacEms.LVEmsCommon;
+using LVEmsThyristor = RaltaLia.LVDacEms.LVEmsCommon.LVEmsThyristor;
 
 using RaltaLia.Instruments.CalsaRen;
 using LVResources = RaltaLia.Instruments.CalsaRen.Resources.Translation;
@@ -84,50 +85,50 @@ namespace RaltaLia.Instruments.CalsaRen
 		{
 			switch( (LVEmsThyristor.FunctionType) settings[ "ThyristorType"].Value )
 			{
-				case LVEmsThyristor.FunctionType.SinglePhaseRectifier :
+				case LVEmsThyristor.FunctionType.Ac1ActivePower :
 					Picture = LVResources.Images.Single_Phase_Rectifier_Facade;
 					break;
-				case LVEmsThyristor.FunctionType.SinglePhaseThyristor :
+				case LVEmsThyristor.FunctionType.Ac2ActivePower :
 					Picture = LVResources.Images.Single_Phase_Thyristor_Facade;
 					break;
 
-				case LVEmsThyristor.FunctionType.ThreePhaseThyristor :
+				case LVEmsThyristor.FunctionType.Ac3ActivePower :
 					Picture = LVResources.Images.Three_Phase_Thyristor_Facade;
 					break;
 
-				case LVEmsThyristor.FunctionType.SinglePhaseSSR :
+				case LVEmsThyristor.FunctionType.AcControlRelay :
 					Picture = LVResources.Images.Single_Phase_SSR_Facade;
 					break;
 
-				case LVEmsThyristor.FunctionType.SinglePhaseACPower :
-					if( (LVEmsThyristor.CtrlModeSinglePhase) settings[ "CtrlModeSinglePhase"].Value == LVEmsThyristor.CtrlModeSinglePhase.Phase )
+				case LVEmsThyristor.FunctionType.AcArcCosine :
+					if( (LVEmsThyristor.CtrlModeSinglePhase) settings[ "CtrlModeSinglePhase"].Value == LVEmsThyristor.CtrlModeSinglePhase.LowVoltage )
 						Picture = LVResources.Images.Single_Phase_AC_Power_Facade;
-					else if( (LVEmsThyristor.CtrlModeSinglePhase) settings[ "CtrlModeSinglePhase"].Value == LVEmsThyristor.CtrlModeSinglePhase.WaveCycle )
+					else if( (LVEmsThyristor.CtrlModeSinglePhase) settings[ "CtrlModeSinglePhase"].Value == LVEmsThyristor.CtrlModeSinglePhase.HighVoltageCycle )
 						Picture = LVResources.Images.Single_Phase_AC_Power_Burst_Facade;
-					else if( (LVEmsThyristor.CtrlModeSinglePhase) settings[ "CtrlModeSinglePhase"].Value == LVEmsThyristor.CtrlModeSinglePhase.WaveCycleAsync )
+					else if( (LVEmsThyristor.CtrlModeSinglePhase) settings[ "CtrlModeSinglePhase"].Value == LVEmsThyristor.CtrlModeSinglePhase.HighVoltageTime )
 						Picture = LVResources.Images.Single_Phase_AC_Power_Burst_Async_Facade;
 					break;
 
-				case LVEmsThyristor.FunctionType.ThreePhaseACPower:
-					if( (LVEmsThyristor.LoadConfiguration) settings[ "LoadConfiguration"].Value == LVEmsThyristor.LoadConfiguration.Config_2D2D )
+				case LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime:
+					if( (LVEmsThyristor.LoadConfiguration) settings[ "LoadConfiguration"].Value == LVEmsThyristor.LoadConfiguration.ThreePhaseDelta )
 						Picture = LVResources.Images.Three_Phase_AC_Power_3D_3S_Facade;
 					else if( (LVEmsThyristor.LoadConfiguration) settings[ "LoadConfiguration"].Value == LVEmsThyristor.LoadConfiguration.Config_3S3D )
 						Picture = LVResources.Images.Three_Phase_AC_Power_6D_Facade;
-					else if( (LVEmsThyristor.LoadConfiguration) settings[ "LoadConfiguration"].Value == LVEmsThyristor.LoadConfiguration.Config_2D2S )
+					else if( (LVEmsThyristor.LoadConfiguration) settings[ "LoadConfiguration"].Value == LVEmsThyristor.LoadConfiguration.Star )
 						Picture = LVResources.Images.Three_Phase_AC_Power_3D_3S_Facade;
 					else if( (LVEmsThyristor.LoadConfiguration) settings[ "LoadConfiguration"].Value == LVEmsThyristor.LoadConfiguration.Config_3S3S )
 						Picture = LVResources.Images.Three_Phase_AC_Power_4S_Facade;
 					break;
 
-				case LVEmsThyristor.FunctionType.ThreePhaseFeedback :
+				case LVEmsThyristor.FunctionType.MultipleDimmer :
 					Picture = LVResources.Images.Three_Phase_Feedback_Facade;
 					break;
 
-				case LVEmsThyristor.FunctionType.DirectOnLineStarter :
+				case LVEmsThyristor.FunctionType.DcChopperControl :
 					Picture = LVResources.Images.Direct_On_Line_Starter_Facade;
 					break;
 
-				case LVEmsThyristor.FunctionType.SoftStarter :
+				case LVEmsThyristor.FunctionType.AcMotorFullServicePack :
 					Picture = LVResources.Images.Soft_Starter_Facade;
 					break;
 			}

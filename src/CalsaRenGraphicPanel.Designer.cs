@@ -62,6 +62,7 @@ namespace RaltaLia.Instruments.CalsaRen
             this.firstKnobGrpBox = new RaltaLia.Windows.Forms.LVGroupBox();
             this.firstKnobButton = new RaltaLia.Windows.Forms.LVKnobBtn();
             this.buttonStartStop = new RaltaLia.Windows.Forms.LVCheckBox();
+            this.buttonShowConnections = new RaltaLia.Windows.Forms.LVButton();
             this.relayControlGrpBox.SuspendLayout();
             this.metersGroupBox.SuspendLayout();
             this.contactorGrpBox.SuspendLayout();
@@ -463,6 +464,17 @@ namespace RaltaLia.Instruments.CalsaRen
             this.buttonStartStop.UseVisualStyleBackColor = true;
             this.buttonStartStop.Click += new System.EventHandler(this.OnButtonStartStop);
             // 
+            // buttonShowConnections
+            // 
+            this.buttonShowConnections.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.buttonShowConnections.Location = new System.Drawing.Point(740, 71);
+            this.buttonShowConnections.Name = "buttonShowConnections";
+            this.buttonShowConnections.Size = new System.Drawing.Size(100, 41);
+            this.buttonShowConnections.TabIndex = 9;
+            this.buttonShowConnections.Text = "Show Connections";
+            this.languageProvider.SetTranslationID(this.buttonShowConnections, "ShowConnections");
+            this.buttonShowConnections.Click += new System.EventHandler(this.OnButtonShowConnections);
+            // 
             // CalsaRenGraphicPanel
             // 
             this.AllowEndUserDocking = false;
@@ -475,6 +487,7 @@ namespace RaltaLia.Instruments.CalsaRen
             this.Controls.Add(this.metersGroupBox);
             this.Controls.Add(this.labelStartStop);
             this.Controls.Add(this.buttonStartStop);
+            this.Controls.Add(this.buttonShowConnections);
             this.Controls.Add(this.firstKnobGrpBox);
             this.DockAreas = WeifenLuo.WinFormsUI.Docking.DockAreas.DockBottom;
             this.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
@@ -505,6 +518,7 @@ namespace RaltaLia.Instruments.CalsaRen
         private RaltaLia.Windows.Forms.LVGroupBox firstKnobGrpBox;
         private RaltaLia.Windows.Forms.LVKnobBtn firstKnobButton;
         private RaltaLia.Windows.Forms.LVCheckBox buttonStartStop;
+        private RaltaLia.Windows.Forms.LVButton buttonShowConnections;
         private RaltaLia.Windows.Forms.LVLabel labelStartStop;
         private RaltaLia.Windows.Forms.LVGroupBox metersGroupBox;
         public RaltaLia.Windows.Forms.Meter meter1;

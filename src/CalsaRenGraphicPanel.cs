@@ -8,6 +8,7 @@ using RaltaLia.AcqInterfaces;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Acq;
 using RaltaLia.LVDacEms.LVEmsCommon;
+using LVEmsThyristor = RaltaLia.LVDacEms.LVEmsCommon.LVEmsThyristor;
 using RaltaLia.Settings;
 
 namespace RaltaLia.Instruments.CalsaRen
@@ -127,25 +128,25 @@ namespace RaltaLia.Instruments.CalsaRen
             // This condition is the UpdateMeters firing-angle set with Universal added. Changing
             // one of the two without the other changes which reading the firing-angle meter shows.
             if (// Full Wave Rectifier
-                lThyristorType == LVEmsThyristor.FunctionType.FWR ||
+                lThyristorType == LVEmsThyristor.FunctionType.Ac2ActivePower ||
                 // Half Wave Rectifier
-                lThyristorType == LVEmsThyristor.FunctionType.HWR ||
+                lThyristorType == LVEmsThyristor.FunctionType.Ac1ActivePower ||
                 // Power Controller SinglePhase
-                lThyristorType == LVEmsThyristor.FunctionType.DmcSinglePhase ||
+                lThyristorType == LVEmsThyristor.FunctionType.Ac3ActivePower ||
                 // Universal
-                lThyristorType == LVEmsThyristor.FunctionType.Universal ||
+                lThyristorType == LVEmsThyristor.FunctionType.MultipleDimmer ||
                 // OneShot SinglePhase PhaseAngle
-                (lThyristorType == LVEmsThyristor.FunctionType.OneShot && lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.PhaseAngle) ||
+                (lThyristorType == LVEmsThyristor.FunctionType.AcArcCosine && lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.LowVoltage) ||
                 // Pulsed ThreePhase PhaseAngle
-                (lThyristorType == LVEmsThyristor.FunctionType.Pulsed && lThreePhaseControlMode == LVEmsThyristor.CtrlModeThreePhase.PhaseAngle))
+                (lThyristorType == LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime && lThreePhaseControlMode == LVEmsThyristor.CtrlModeThreePhase.ByTime))
             {
                 // The raw reading is scaled so that 4095 gives 180 degrees; a reading of 2048
                 // shows about 90.0 and 0 shows 0.0.
                 meter1Data = data[0] / 4095 * 180;//0 to 180 PhaseAngle
             }
 
-            else if (lThyristorType == LVEmsThyristor.FunctionType.CurrentLimitingStarter ||
-                     lThyristorType == LVEmsThyristor.FunctionType.OnLineStarter)
+            else if (lThyristorType == LVEmsThyristor.FunctionType.AcMotorFullServicePack ||
+                     lThyristorType == LVEmsThyristor.FunctionType.DcChopperControl)
             {
                 // The starter modes read six entries, data[0] to data[5], so the array must hold
                 // at least six values in these modes. Each flag entry counts as set when it is
@@ -191,17 +192,17 @@ namespace RaltaLia.Instruments.CalsaRen
                 meter3Data = data[5];
             }
             //Duty Cycle
-            else if (lOnTimeControl == LVEmsThyristor.OnTimeControlEnum.Knob)
+            else if (lOnTimeControl == LVEmsThyristor.OnTimeControlEnum.Manual)
             {
-                if (lThyristorType == LVEmsThyristor.FunctionType.OneShot)
+                if (lThyristorType == LVEmsThyristor.FunctionType.AcArcCosine)
                 {
-                    if (lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.Continious)
+                    if (lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.HighVoltageTime)
                     {
                         // The on-time is a percentage of the period in seconds; 0.5 s on in a 2.0
                         // s period gives 25.0.
                         meter1Data = lOnTimeInSec / lPeriodInSec * 100;
                     }
-                    else if (lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.Cycle)
+                    else if (lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.HighVoltageCycle)
                     {
                         // Both operands are cast to float so the division is not integer division:
                         // 3 on-cycles of a 4-cycle period gives 75.0, where integer division would
@@ -210,8 +211,8 @@ namespace RaltaLia.Instruments.CalsaRen
                     }
                 }
 
-                if (lThyristorType == LVEmsThyristor.FunctionType.Pulsed && lThreePhaseControlMode
-                    == LVEmsThyristor.CtrlModeThreePhase.Cycle)
+                if (lThyristorType == LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime && lThreePhaseControlMode
+                    == LVEmsThyristor.CtrlModeThreePhase.ByCycles)
                 {
                     // This uses the same cycle ratio as the OneShot cycle mode; 2 of 8 cycles
                     // gives 25.0.
@@ -280,9 +281,9 @@ namespace RaltaLia.Instruments.CalsaRen
             // Knob Enable
             firstKnobGrpBox.Enabled = true;
 
-            if (lThyristorType == LVEmsThyristor.FunctionType.Universal)
+            if (lThyristorType == LVEmsThyristor.FunctionType.MultipleDimmer)
             {
-                if (lCommandInput == LVEmsThyristor.CommandInputEnum.LVKnob)
+                if (lCommandInput == LVEmsThyristor.CommandInputEnum.Manual)
                 {
                     moduleForm.SettingsThyristor["Command"].Visible = true;
                     LVThreadSafe.SetPropertyFromResKey(this, lTransition, "Command", "FirstKnobGrpBoxText");
@@ -295,7 +296,7 @@ namespace RaltaLia.Instruments.CalsaRen
                     this.firstKnobGrpBox.Show();
                 }
             }
-            else if (lThyristorType == LVEmsThyristor.FunctionType.OnLineStarter)
+            else if (lThyristorType == LVEmsThyristor.FunctionType.DcChopperControl)
             {
                 firstKnobButton.MaxValue = (float)moduleForm.SettingsThyristor["MotorFullLoadAmps"].Up;
                 firstKnobButton.MaxText = ((float)moduleForm.SettingsThyristor["MotorFullLoadAmps"].Up).ToString();
@@ -309,19 +310,19 @@ namespace RaltaLia.Instruments.CalsaRen
                 firstKnobButton.SetValueNoEvent((float)moduleForm.SettingsThyristor["MotorFullLoadAmps"].Value);
             }
             else if (// Full Wave Rectifier
-                     lThyristorType == LVEmsThyristor.FunctionType.FWR ||
+                     lThyristorType == LVEmsThyristor.FunctionType.Ac2ActivePower ||
                      // Half Wave Rectifier
-                     lThyristorType == LVEmsThyristor.FunctionType.HWR ||
+                     lThyristorType == LVEmsThyristor.FunctionType.Ac1ActivePower ||
                      // Power Controller SinglePhase
-                     lThyristorType == LVEmsThyristor.FunctionType.DmcSinglePhase ||
+                     lThyristorType == LVEmsThyristor.FunctionType.Ac3ActivePower ||
                      // OneShot SinglePhase PhaseAngle
-                     (lThyristorType == LVEmsThyristor.FunctionType.OneShot &&
-                      lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.PhaseAngle) ||
+                     (lThyristorType == LVEmsThyristor.FunctionType.AcArcCosine &&
+                      lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.LowVoltage) ||
                      // Pulsed ThreePhase PhaseAngle
-                     (lThyristorType == LVEmsThyristor.FunctionType.Pulsed &&
-                      lThreePhaseControlMode == LVEmsThyristor.CtrlModeThreePhase.PhaseAngle))
+                     (lThyristorType == LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime &&
+                      lThreePhaseControlMode == LVEmsThyristor.CtrlModeThreePhase.ByTime))
             {
-                if (lControlInput == LVEmsThyristor.ControlInputEnum.LVKnob)
+                if (lControlInput == LVEmsThyristor.ControlInputEnum.Manual)
                 {
                     firstKnobButton.MaxValue = 180;
                     firstKnobButton.MaxText = "180";
@@ -334,11 +335,11 @@ namespace RaltaLia.Instruments.CalsaRen
                 }
             }
             else if (// OneShot SinglePhase Cycle
-                 (lThyristorType == LVEmsThyristor.FunctionType.OneShot &&
-                  lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.Cycle) ||
+                 (lThyristorType == LVEmsThyristor.FunctionType.AcArcCosine &&
+                  lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.HighVoltageCycle) ||
                  // Pulsed ThreePhase Cycle
-                 (lThyristorType == LVEmsThyristor.FunctionType.Pulsed &&
-                  lThreePhaseControlMode == LVEmsThyristor.CtrlModeThreePhase.Cycle))
+                 (lThyristorType == LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime &&
+                  lThreePhaseControlMode == LVEmsThyristor.CtrlModeThreePhase.ByCycles))
             {
 
                 // The on-time limit follows the period before the knob range is set, so the
@@ -346,7 +347,7 @@ namespace RaltaLia.Instruments.CalsaRen
                 // runs from 0 to 10.
                 moduleForm.SettingsThyristor["OnTimeInCycles"].Up = moduleForm.SettingsThyristor["PeriodInCycles"].Value;
 
-                if (lOnTimeControl == LVEmsThyristor.OnTimeControlEnum.Knob)
+                if (lOnTimeControl == LVEmsThyristor.OnTimeControlEnum.Manual)
                 {
                     firstKnobButton.MaxValue = (int)(moduleForm.SettingsThyristor["PeriodInCycles"].Value);
                     firstKnobButton.MaxText = ((int)moduleForm.SettingsThyristor["PeriodInCycles"].Value).ToString();
@@ -359,14 +360,14 @@ namespace RaltaLia.Instruments.CalsaRen
                 }
             }
             else if (// OneShot SinglePhase Continuous
-                     lThyristorType == LVEmsThyristor.FunctionType.OneShot &&
-                     lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.Continious)
+                     lThyristorType == LVEmsThyristor.FunctionType.AcArcCosine &&
+                     lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.HighVoltageTime)
             {
                 // The on-time limit in seconds follows the period in seconds, in the same way as
                 // the cycle mode.
                 moduleForm.SettingsThyristor["OnTimeInS"].Up = moduleForm.SettingsThyristor["PeriodInS"].Value;
 
-                if (lOnTimeControl == LVEmsThyristor.OnTimeControlEnum.Knob)
+                if (lOnTimeControl == LVEmsThyristor.OnTimeControlEnum.Manual)
                 {
                     firstKnobButton.MaxValue = (float)moduleForm.SettingsThyristor["PeriodInS"].Value;
                     firstKnobButton.MaxText = ((float)moduleForm.SettingsThyristor["PeriodInS"].Value).ToString();
@@ -483,14 +484,14 @@ namespace RaltaLia.Instruments.CalsaRen
             this.contactorGrpBox.Hide();
 
             //turn on only needed button
-            if (lThyristorType == LVEmsThyristor.FunctionType.OnOff)
+            if (lThyristorType == LVEmsThyristor.FunctionType.AcControlRelay)
             {
                 this.relayControlGrpBox.Show();
                 this.buttonStartStop.Show();
                 this.labelStartStop.Show();
             }
-            else if (lThyristorType == LVEmsThyristor.FunctionType.CurrentLimitingStarter ||
-                     lThyristorType == LVEmsThyristor.FunctionType.OnLineStarter)
+            else if (lThyristorType == LVEmsThyristor.FunctionType.AcMotorFullServicePack ||
+                     lThyristorType == LVEmsThyristor.FunctionType.DcChopperControl)
             {
                 this.contactorGrpBox.Show();
             }
@@ -579,13 +580,13 @@ namespace RaltaLia.Instruments.CalsaRen
         private void OnButtonStartStop(object sender, EventArgs e)
         {
             // Any state other than Start switches to Start. Only Start switches to Stop.
-            if ((StartStopStatus)moduleForm.SettingsThyristor["StartStop"].Value != StartStopStatus.Start)
+            if ((StartStopStatus)moduleForm.SettingsThyristor["StartStop"].Value != StartStopStatus.ON)
             {
-                moduleForm.SettingsThyristor["StartStop"].Value = StartStopStatus.Start;
+                moduleForm.SettingsThyristor["StartStop"].Value = StartStopStatus.ON;
             }
             else
             {
-                moduleForm.SettingsThyristor["StartStop"].Value = StartStopStatus.Stop;
+                moduleForm.SettingsThyristor["StartStop"].Value = StartStopStatus.OFF;
             }
         }
 
@@ -648,7 +649,7 @@ namespace RaltaLia.Instruments.CalsaRen
                 case "StartStop":
                     // The check state is taken from the setting and not from the click. The button
                     // therefore follows changes to StartStop that are made elsewhere.
-                    buttonStartStop.Checked = ((StartStopStatus)(moduleForm.SettingsThyristor["StartStop"].Value) == StartStopStatus.Start);
+                    buttonStartStop.Checked = ((StartStopStatus)(moduleForm.SettingsThyristor["StartStop"].Value) == StartStopStatus.ON);
                     break;
 
                 case "RelayControl":
@@ -777,31 +778,31 @@ namespace RaltaLia.Instruments.CalsaRen
             // hidden.
             this.meter1.Visible = false;
 
-            if (lThyristorType == LVEmsThyristor.FunctionType.Universal)
+            if (lThyristorType == LVEmsThyristor.FunctionType.MultipleDimmer)
             {
                 //show firing angle meter
                 UpdateFiringAngleMeter();
             }
 
-            else if (lThyristorType == LVEmsThyristor.FunctionType.CurrentLimitingStarter ||
-                     lThyristorType == LVEmsThyristor.FunctionType.OnLineStarter)
+            else if (lThyristorType == LVEmsThyristor.FunctionType.AcMotorFullServicePack ||
+                     lThyristorType == LVEmsThyristor.FunctionType.DcChopperControl)
             {
                 //show current and time meters
                 UpdateLineCurrentMeter();
                 UpdateRecoveryTimeMeter();
             }
 
-            else if (lThyristorType == LVEmsThyristor.FunctionType.FWR ||
-                     lThyristorType == LVEmsThyristor.FunctionType.HWR ||
-                     lThyristorType == LVEmsThyristor.FunctionType.DmcSinglePhase ||
-                     (lThyristorType == LVEmsThyristor.FunctionType.OneShot &&
-                      lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.PhaseAngle) ||
-                     (lThyristorType == LVEmsThyristor.FunctionType.Pulsed &&
-                      lThreePhaseControlMode == LVEmsThyristor.CtrlModeThreePhase.PhaseAngle))
+            else if (lThyristorType == LVEmsThyristor.FunctionType.Ac2ActivePower ||
+                     lThyristorType == LVEmsThyristor.FunctionType.Ac1ActivePower ||
+                     lThyristorType == LVEmsThyristor.FunctionType.Ac3ActivePower ||
+                     (lThyristorType == LVEmsThyristor.FunctionType.AcArcCosine &&
+                      lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.LowVoltage) ||
+                     (lThyristorType == LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime &&
+                      lThreePhaseControlMode == LVEmsThyristor.CtrlModeThreePhase.ByTime))
             {
                 //if control setting comes from knob, don't show firing angle meter
                 //otherwise (external input)
-                if (lControlInput != LVEmsThyristor.ControlInputEnum.LVKnob)
+                if (lControlInput != LVEmsThyristor.ControlInputEnum.Manual)
                 {
                     //show firing angle meter
                     UpdateFiringAngleMeter();
@@ -811,12 +812,12 @@ namespace RaltaLia.Instruments.CalsaRen
             // This is a separate if and not an else. The OneShot and Pulsed cases in the chain
             // above need PhaseAngle mode, so these cycle and continuous modes cannot also match
             // there.
-            if ((lThyristorType == LVEmsThyristor.FunctionType.OneShot &&
-                 lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.Cycle) ||
-                (lThyristorType == LVEmsThyristor.FunctionType.OneShot &&
-                 lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.Continious) ||
-                (lThyristorType == LVEmsThyristor.FunctionType.Pulsed &&
-                 lThreePhaseControlMode == LVEmsThyristor.CtrlModeThreePhase.Cycle))
+            if ((lThyristorType == LVEmsThyristor.FunctionType.AcArcCosine &&
+                 lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.HighVoltageCycle) ||
+                (lThyristorType == LVEmsThyristor.FunctionType.AcArcCosine &&
+                 lSinglePhaseControlMode == LVEmsThyristor.CtrlModeSinglePhase.HighVoltageTime) ||
+                (lThyristorType == LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime &&
+                 lThreePhaseControlMode == LVEmsThyristor.CtrlModeThreePhase.ByCycles))
             {
                 //show duty cycle meter
                 UpdateDutyCycleMeter();

@@ -1,6 +1,7 @@
 namespace RaltaLia.Instruments.CalsaRen
 {
     using RaltaLia.LVDacEms.LVEmsCommon;
+    using LVEmsThyristor = RaltaLia.LVDacEms.LVEmsCommon.LVEmsThyristor;
 
     /// <summary>
     /// Copies thyristor settings between the live settings collection and the serializable
@@ -155,11 +156,11 @@ namespace RaltaLia.Instruments.CalsaRen
                         (LVEmsThyristor.ClassEnum)thyristorDeserialize.OverloadClass;
 
                     // Assign start/stop status to running state if control is to be disable
-                    if(((LVEmsThyristor.FunctionType)settings["ThyristorType"].Value == LVEmsThyristor.FunctionType.RCTS ||
-                        (LVEmsThyristor.FunctionType)settings["ThyristorType"].Value == LVEmsThyristor.FunctionType.RCTE))
-                        (settings)["StartStop"].Value = RaltaLia.Settings.StartStopStatus.Start;
+                    if(((LVEmsThyristor.FunctionType)settings["ThyristorType"].Value == LVEmsThyristor.FunctionType.DcChopperControl ||
+                        (LVEmsThyristor.FunctionType)settings["ThyristorType"].Value == LVEmsThyristor.FunctionType.AcMotorFullServicePack))
+                        (settings)["StartStop"].Value = RaltaLia.Settings.StartStopStatus.ON;
                     else
-                        (settings)["StartStop"].Value = RaltaLia.Settings.StartStopStatus.Stop;
+                        (settings)["StartStop"].Value = RaltaLia.Settings.StartStopStatus.OFF;
                 }
             }
         }

@@ -46,9 +46,9 @@ namespace RaltaLia.Instruments.CalsaRen
 
         public virtual int Initialize()
         {
-            // The form is created with the parent window handle and added to Controls. The
-            // moduleForm field is not set here.
-            base.Controls.Add(new CalsaRenModuleForm(mParentWindow));
+            // The form is created with the parent window handle, kept in moduleForm and added to
+            // Controls.
+            base.Controls.Add(moduleForm = new CalsaRenModuleForm(mParentWindow));
             return 0;
         }
 
@@ -82,8 +82,7 @@ namespace RaltaLia.Instruments.CalsaRen
         {
             get
             {
-                // Reads moduleForm, which is not assigned in this file, so this getter depends on
-                // it being set elsewhere.
+                // moduleForm is set by Initialize.
                 return moduleForm.ThyristorCtrlSettingsPanel;
             }
         }

@@ -4,9 +4,10 @@ using System.ComponentModel;
 using RaltaLia.Settings;
 using System.Diagnostics;
 using RaltaLia.Windows.Forms;
-using RaltaLia.Windows.GuiComponents;
 using WeifenLuo.WinFormsUI.Docking;
 using RaltaLia.LVDacEms.LVEmsCommon;
+using LVEmsThyristor = RaltaLia.LVDacEms.LVEmsCommon.LVEmsThyristor;
+using LVEmsGlobal = RaltaLia.LVDacEms.LVEmsCommon.LVEmsGlobal;
 using RaltaLia.Instruments.CalsaRen.Resources.Translation;
 using RaltaLia.AcqInterfaces;
 using RaltaLia;
@@ -220,11 +221,11 @@ namespace RaltaLia.Instruments.CalsaRen
 			//FiringAngle
 			else
 			{
-				if (function == LVEmsThyristor.FunctionType.FunctionCurrentDramp ||
-					function == LVEmsThyristor.FunctionType.FunctionVoltageDramp ||
-					function == LVEmsThyristor.FunctionType.FunctionTorqueDramp ||
-					(function == LVEmsThyristor.FunctionType.FunctionIncandescenceLamp && ctrlMode1Ph == LVEmsThyristor.CtrlModeSinglePhase.FiringAngle) ||
-					(function == LVEmsThyristor.FunctionType.FunctionPtc && ctrlMode3Ph == LVEmsThyristor.CtrlModeThreePhase.FiringAngle))
+				if (function == LVEmsThyristor.FunctionType.Ac1ActivePower ||
+					function == LVEmsThyristor.FunctionType.Ac2ActivePower ||
+					function == LVEmsThyristor.FunctionType.Ac3ActivePower ||
+					(function == LVEmsThyristor.FunctionType.AcArcCosine && ctrlMode1Ph == LVEmsThyristor.CtrlModeSinglePhase.LowVoltage) ||
+					(function == LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime && ctrlMode3Ph == LVEmsThyristor.CtrlModeThreePhase.ByTime))
 				{
 					// The firing angle is a recorded value only under manual control input; under
 					// any other input no column is added for it.
@@ -236,13 +237,13 @@ namespace RaltaLia.Instruments.CalsaRen
 					}
 				}
 				//On Time (%)
-				if (function == LVEmsThyristor.FunctionType.FunctionIncandescenceLamp && ctrlMode1Ph != LVEmsThyristor.CtrlModeSinglePhase.FiringAngle ||
-					(function == LVEmsThyristor.FunctionType.FunctionIncandescenceLamp && ctrlMode1Ph != LVEmsThyristor.CtrlModeSinglePhase.FiringAngle ||					
-					 function == LVEmsThyristor.FunctionType.FunctionPtc && ctrlMode3Ph != LVEmsThyristor.CtrlModeThreePhase.FiringAngle))
+				if (function == LVEmsThyristor.FunctionType.AcArcCosine && ctrlMode1Ph != LVEmsThyristor.CtrlModeSinglePhase.LowVoltage ||
+					(function == LVEmsThyristor.FunctionType.AcArcCosine && ctrlMode1Ph != LVEmsThyristor.CtrlModeSinglePhase.LowVoltage ||					
+					 function == LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime && ctrlMode3Ph != LVEmsThyristor.CtrlModeThreePhase.ByTime))
 				{
-					// The duty cycle column appears only when on-time control is set to Manua1.
+					// The duty cycle column appears only when on-time control is set to Manual.
 					// Its value is taken from OnTimeInCycles in GetTableData.
-					if (onTimeControl == LVEmsThyristor.OnTimeControlEnum.Manua1)
+					if (onTimeControl == LVEmsThyristor.OnTimeControlEnum.Manual)
 					{
 						lvrecordsettingArray = new LVRecordSetting(instrument, Strings.DataDutyCycle, "%", "");
 						setting.Add(lvrecordsettingArray);
@@ -353,11 +354,11 @@ namespace RaltaLia.Instruments.CalsaRen
 			//FiringAngle
 			else
 			{
-				if (function == LVEmsThyristor.FunctionType.FunctionCurrentDramp ||
-					function == LVEmsThyristor.FunctionType.FunctionVoltageDramp ||
-					function == LVEmsThyristor.FunctionType.FunctionTorqueDramp ||
-					(function == LVEmsThyristor.FunctionType.FunctionIncandescenceLamp && ctrlMode1Ph == LVEmsThyristor.CtrlModeSinglePhase.FiringAngle) ||
-					(function == LVEmsThyristor.FunctionType.FunctionPtc && ctrlMode3Ph == LVEmsThyristor.CtrlModeThreePhase.FiringAngle))
+				if (function == LVEmsThyristor.FunctionType.Ac1ActivePower ||
+					function == LVEmsThyristor.FunctionType.Ac2ActivePower ||
+					function == LVEmsThyristor.FunctionType.Ac3ActivePower ||
+					(function == LVEmsThyristor.FunctionType.AcArcCosine && ctrlMode1Ph == LVEmsThyristor.CtrlModeSinglePhase.LowVoltage) ||
+					(function == LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime && ctrlMode3Ph == LVEmsThyristor.CtrlModeThreePhase.ByTime))
 				{
 					if (controlInput == LVEmsThyristor.ControlInputEnum.Manual)
 					{ 
@@ -365,11 +366,11 @@ namespace RaltaLia.Instruments.CalsaRen
 					}
 				}
 				//On Time (%)
-				if (function == LVEmsThyristor.FunctionType.FunctionIncandescenceLamp && ctrlMode1Ph != LVEmsThyristor.CtrlModeSinglePhase.FiringAngle ||
-					(function == LVEmsThyristor.FunctionType.FunctionIncandescenceLamp && ctrlMode1Ph != LVEmsThyristor.CtrlModeSinglePhase.FiringAngle ||					
-					function == LVEmsThyristor.FunctionType.FunctionPtc && ctrlMode3Ph != LVEmsThyristor.CtrlModeThreePhase.FiringAngle))
+				if (function == LVEmsThyristor.FunctionType.AcArcCosine && ctrlMode1Ph != LVEmsThyristor.CtrlModeSinglePhase.LowVoltage ||
+					(function == LVEmsThyristor.FunctionType.AcArcCosine && ctrlMode1Ph != LVEmsThyristor.CtrlModeSinglePhase.LowVoltage ||					
+					function == LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime && ctrlMode3Ph != LVEmsThyristor.CtrlModeThreePhase.ByTime))
 				{
-					if (onTimeControl == LVEmsThyristor.OnTimeControlEnum.Manua1)
+					if (onTimeControl == LVEmsThyristor.OnTimeControlEnum.Manual)
 					{
 						AddRecord(ref data, Strings.DataDutyCycle, this.settings["OnTimeInCycles"].Value.ToString());
 					}
@@ -458,7 +459,7 @@ namespace RaltaLia.Instruments.CalsaRen
 		{
 			// Setting StartStop raises OnSettingsChanged, which runs SelectStartOrStopMeter and
 			// normally stops continuous refresh as a result.
-			this.settings["StartStop"].Value = RaltaLia.Settings.StartStopStatus.Stopped;
+			this.settings["StartStop"].Value = RaltaLia.Settings.StartStopStatus.OFF;
 		} // end StopThyristor
 
 		/// <summary>
@@ -558,7 +559,7 @@ namespace RaltaLia.Instruments.CalsaRen
 			// FctChanged is set before the stop, so it is already true when the StartStop change
 			// is handled.
 			this.SettingsThyristor.FctChanged = true;
-			settings["StartStop"].Value = RaltaLia.Settings.StartStopStatus.Stopped;
+			settings["StartStop"].Value = RaltaLia.Settings.StartStopStatus.OFF;
 
 		} // end ReconnectThyristor
 
@@ -627,7 +628,7 @@ namespace RaltaLia.Instruments.CalsaRen
 				case "OnTimeControl":
 					// Manual on-time control disables the refresh menu items in the same way
 					// manual control input does.
-					if ((LVEmsThyristor.OnTimeControlEnum)((SettingEventArgs)args).Setting.Value == LVEmsThyristor.OnTimeControlEnum.Manua1)
+					if ((LVEmsThyristor.OnTimeControlEnum)((SettingEventArgs)args).Setting.Value == LVEmsThyristor.OnTimeControlEnum.Manual)
 					{ 
 						this.viewRefreshMenu.Enabled = false;
 						this.viewContinuousRefreshMenu.Enabled = false;
@@ -712,7 +713,7 @@ namespace RaltaLia.Instruments.CalsaRen
 			Win32.SetActiveWindow(ptr.ToInt32());
 			Win32.SetFocus(((IntPtr)((LVApp)CalsaRen.GetApp()).GetWndParent()).ToInt32());
 			// Closes controllers.
-			settings["StartStop"].Value = RaltaLia.Settings.StartStopStatus.Stopped;
+			settings["StartStop"].Value = RaltaLia.Settings.StartStopStatus.OFF;
 			settings.WriteAllSettings();
 			this.moduleEms.CloseThyristors();
 		} // end OnClosing
@@ -880,32 +881,32 @@ namespace RaltaLia.Instruments.CalsaRen
 			LVEmsThyristor.CtrlModeThreePhase ctrlMode3Ph = (LVEmsThyristor.CtrlModeThreePhase)this.settings["CtrlModeThreePhase"].Value;
 			// The 12-pulse and 24-pulse lag functions always refresh continuously, whether the
 			// thyristors are started or stopped.
-			if (function == LVEmsThyristor.FunctionType.FunctionVoltage12Pulses)
+			if (function == LVEmsThyristor.FunctionType.DcChopperControl)
 			{
 				StartContinuousRefresh();
 			}
 			else 
-				if (function == LVEmsThyristor.FunctionType.FunctionVoltage24PulsesLag)
+				if (function == LVEmsThyristor.FunctionType.AcMotorFullServicePack)
 			{
 				StartContinuousRefresh();
 			}
 			else
-			if (start_Stop == StartStopStatus.Started)
+			if (start_Stop == StartStopStatus.ON)
 			{
 				// While started, the on-time modes and control pulses refresh continuously. The
 				// firing-angle modes refresh continuously only when the control input is not
 				// manual, because a manual angle is set by the user rather than read back.
-				if (function == LVEmsThyristor.FunctionType.FunctionIncandescenceLamp && ctrlMode1Ph != LVEmsThyristor.CtrlModeSinglePhase.FiringAngle||
-					function == LVEmsThyristor.FunctionType.FunctionPtc && ctrlMode3Ph != LVEmsThyristor.CtrlModeThreePhase.FiringAngle||
-					function == LVEmsThyristor.FunctionType.FunctionCtrlPulses)
+				if (function == LVEmsThyristor.FunctionType.AcArcCosine && ctrlMode1Ph != LVEmsThyristor.CtrlModeSinglePhase.LowVoltage||
+					function == LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime && ctrlMode3Ph != LVEmsThyristor.CtrlModeThreePhase.ByTime||
+					function == LVEmsThyristor.FunctionType.MultipleDimmer)
 				{
 					StartContinuousRefresh();
 				}
-				else if (function == LVEmsThyristor.FunctionType.FunctionCurrentDramp ||
-					function == LVEmsThyristor.FunctionType.FunctionVoltageDramp ||
-					function == LVEmsThyristor.FunctionType.FunctionTorqueDramp ||
-					(function == LVEmsThyristor.FunctionType.FunctionIncandescenceLamp && ctrlMode1Ph == LVEmsThyristor.CtrlModeSinglePhase.FiringAngle) ||
-					(function == LVEmsThyristor.FunctionType.FunctionPtc && ctrlMode3Ph == LVEmsThyristor.CtrlModeThreePhase.FiringAngle))
+				else if (function == LVEmsThyristor.FunctionType.Ac1ActivePower ||
+					function == LVEmsThyristor.FunctionType.Ac2ActivePower ||
+					function == LVEmsThyristor.FunctionType.Ac3ActivePower ||
+					(function == LVEmsThyristor.FunctionType.AcArcCosine && ctrlMode1Ph == LVEmsThyristor.CtrlModeSinglePhase.LowVoltage) ||
+					(function == LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime && ctrlMode3Ph == LVEmsThyristor.CtrlModeThreePhase.ByTime))
 				{
 					if (controlInput != LVEmsThyristor.ControlInputEnum.Manual)
 					{

@@ -11,6 +11,8 @@ using RaltaLia.Acq;
 using RaltaLia.AcqInterfaces;
 using RaltaLia.Localization;
 using RaltaLia.LVDacEms.LVEmsCommon;
+using LVEmsThyristor = RaltaLia.LVDacEms.LVEmsCommon.LVEmsThyristor;
+using LVEmsGlobal = RaltaLia.LVDacEms.LVEmsCommon.LVEmsGlobal;
 using RaltaLia.LVDacEms.LVEmsCommon.LVEmsThyristor;
 using RaltaLia.LVDacEms.LVEmsCommon.LVEmsGlobal;
 using RaltaLia.Instruments.CalsaRen.Resources.Translation;
@@ -97,7 +99,7 @@ namespace RaltaLia.Instruments.CalsaRen
         /// </summary>
         private bool fctChanged = false;
         private int module9063Index = 0;
-        private LVEmsGlobal.ACNetwork acNetwork = LVEmsGlobal.ACNetwork.Hz60;
+        private LVEmsGlobal.ACNetwork acNetwork = LVEmsGlobal.ACNetwork.Net240Vac60Hz;
         /// <summary>
         /// False until the first timer pass has captured the hardware ranges as a baseline.
         /// </summary>

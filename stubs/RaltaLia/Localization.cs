@@ -41,12 +41,15 @@ namespace RaltaLia.Localization
         }
 
         /// <summary>
-        /// Makes code the UI and formatting culture of the calling thread, then re-translates every
-        /// registered container (provider texts first, then its OnTranslate).
+        /// Makes code the UI and formatting culture of the calling thread and the default of every
+        /// thread (a culture set inside an Invoke or a remoting call does not outlast it), then
+        /// re-translates every registered container (provider texts first, then its OnTranslate).
         /// </summary>
         public static void SetLanguage(string code)
         {
             CultureInfo culture = CultureInfo.CreateSpecificCulture(code);
+            CultureInfo.DefaultThreadCurrentUICulture = culture;
+            CultureInfo.DefaultThreadCurrentCulture = culture;
             Thread.CurrentThread.CurrentUICulture = culture;
             Thread.CurrentThread.CurrentCulture = culture;
             language = code;

@@ -137,12 +137,6 @@ namespace RaltaLia.Instruments.CalsaRen.Tests
                 return Events.Contains(evt);
         }
 
-        public void ClearEvents()
-        {
-            lock (Events)
-                Events.Clear();
-        }
-
         public static bool WaitFor(Func<bool> condition, int timeoutMs = 5000)
         {
             DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);

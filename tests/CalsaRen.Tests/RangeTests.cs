@@ -107,7 +107,7 @@ namespace RaltaLia.Instruments.CalsaRen.Tests
         [InlineData(LVEmsThyristor.FeedbackEnum.I4I3, LVEmsGlobal.InputRangeE.MaxHigh, LVEmsGlobal.InputRangeI.Low, 32000f, 3200f, 32f, "Feedback Max (32 to 3200 W)")]
         [InlineData(LVEmsThyristor.FeedbackEnum.I4I3, LVEmsGlobal.InputRangeE.MinLow, LVEmsGlobal.InputRangeI.Low, 32000f, 320f, 32f, "Feedback Max (32 to 320 W)")]
         [InlineData(LVEmsThyristor.FeedbackEnum.E3E2, LVEmsGlobal.InputRangeE.MinLow, LVEmsGlobal.InputRangeI.High, 800f, 80f, 8f, "Feedback Max (8 to 80 V)")]
-        [InlineData(LVEmsThyristor.FeedbackEnum.AI2, LVEmsGlobal.InputRangeE.MinLow, LVEmsGlobal.InputRangeI.Low, 10f, 10f, 1f, "Feedback Max (0 to 10 V)")]
+        [InlineData(LVEmsThyristor.FeedbackEnum.AI2, LVEmsGlobal.InputRangeE.MinLow, LVEmsGlobal.InputRangeI.Low, 10f, 10f, 1f, "Feedback Max (1 to 10 V)")]
         public void FeedbackMaxFollowsRangesOfItsFeedback(LVEmsThyristor.FeedbackEnum feedback, LVEmsGlobal.InputRangeE e3, LVEmsGlobal.InputRangeI i4,
             float fullUp, float up, float bottom, string name)
         {

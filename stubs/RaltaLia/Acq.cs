@@ -136,16 +136,12 @@ namespace RaltaLia.Acq
         private long publishedCount;
         private long handedOutCount;
 
-        /// <summary>The data type, module index and count that the client asked for.</summary>
-        public Type DataType { get; private set; }
-        public int ModuleIndex { get; private set; }
-        public int Count { get; private set; }
-
+        /// <summary>
+        /// The client's request for frames of a type from a module. The server attaches this
+        /// provider to that module's controller when it makes it, so there is nothing left to do.
+        /// </summary>
         public void InitDataReception(Type dataType, int moduleIndex, int count)
         {
-            DataType = dataType;
-            ModuleIndex = moduleIndex;
-            Count = count;
         }
 
         /// <summary>Makes <paramref name="data"/> the latest frame and wakes a waiting client.</summary>

@@ -106,11 +106,6 @@ namespace RaltaLia.Settings
             get { return property.Name; }
         }
 
-        public Type PropertyType
-        {
-            get { return property.PropertyType; }
-        }
-
         /// <summary>
         /// The property's value, boxed in the property's type. A value of another type is
         /// converted (an integer to the enum, a number to the property's numeric type). Every
@@ -172,11 +167,6 @@ namespace RaltaLia.Settings
             get { return Translate(translation == null ? null : translation.CategoryKey) ?? ""; }
         }
 
-        public int Order
-        {
-            get { return translation == null ? 0 : translation.Order; }
-        }
-
         public string Description
         {
             get { return description ?? Translate(translation == null ? null : translation.DescriptionKey) ?? ""; }
@@ -223,21 +213,19 @@ namespace RaltaLia.Settings
         }
     }
 
-    /// <summary>Where a setting's name, category and description are translated, and its rank.</summary>
+    /// <summary>Where a setting's name, category and description are translated.</summary>
     [AttributeUsage(AttributeTargets.Property)]
     public class TranslationAttribute : Attribute
     {
         public TranslationAttribute(string resourceBaseName, int order, string categoryKey, string displayNameKey, string descriptionKey)
         {
             ResourceBaseName = resourceBaseName;
-            Order = order;
             CategoryKey = categoryKey;
             DisplayNameKey = displayNameKey;
             DescriptionKey = descriptionKey;
         }
 
         public string ResourceBaseName { get; private set; }
-        public int Order { get; private set; }
         public string CategoryKey { get; private set; }
         public string DisplayNameKey { get; private set; }
         public string DescriptionKey { get; private set; }
@@ -253,15 +241,12 @@ namespace RaltaLia.Settings
             Min = min;
             Max = max;
             Format = format;
-            AllowOutOfRange = allowOutOfRange;
         }
 
         public Type Type { get; private set; }
         public object Min { get; private set; }
         public object Max { get; private set; }
         public string Format { get; private set; }
-        /// <summary>False: a value outside Min..Max is refused.</summary>
-        public bool AllowOutOfRange { get; private set; }
     }
 
     /// <summary>The coarse and fine steps by which a numeric setting is changed.</summary>

@@ -23,6 +23,7 @@ namespace RaltaLia.Instruments.CalsaRen
 		protected static Type thyristorCtrlType;
 
 		private int instance;
+		private bool closingRaised;
 		public CalsaRen( CalsaRenModule thyristorCtrlModule, string uri, string ahMainWnd, int index ) :
 			base( (LVAcqInterfaces.IFactory)Activator.GetObject( typeof( LVAcqInterfaces.IFactory ), uri ), ahMainWnd )
 		{
@@ -41,8 +42,8 @@ namespace RaltaLia.Instruments.CalsaRen
 
 		public override void Dispose()
 		{
-			if( Closing != null )
-				Closing( new LVInstrumentEventArgs( this ) );
+			if( Closing != null && !closingRaised )
+				Closing( new LVInstrumentEventArgs( this, instance ) );
 
 			mMainForm.Closed -= new EventHandler( OnMainFormClosing );
 			mMainForm.Load -= new EventHandler( OnMainFormLoading );
@@ -132,6 +133,7 @@ namespace RaltaLia.Instruments.CalsaRen
 
 			if( Closing != null )
 				Closing( new LVInstrumentEventArgs( this, instance ) );
+			closingRaised = true;
 
 			Dispose();
 		}

@@ -63,8 +63,9 @@ namespace RaltaLia.Instruments.CalsaRen
 
 		protected override void OnFormClosing( FormClosingEventArgs e )
 		{
-			e.Cancel = true;
-			this.Hide();
+			e.Cancel = e.CloseReason == CloseReason.UserClosing;
+			if( e.Cancel )
+				this.Hide();
 		}
 
 		#region Settings

@@ -308,6 +308,7 @@ namespace RaltaLia.Instruments.CalsaRen
 
                 firstKnobButton.FineStep = System.Convert.ToSingle(moduleForm.SettingsThyristor["MotorFullLoadAmps"].FineStep);
                 firstKnobButton.SetValueNoEvent((float)moduleForm.SettingsThyristor["MotorFullLoadAmps"].Value);
+                this.firstKnobGrpBox.Show();
             }
             else if (// Full Wave Rectifier
                      lThyristorType == LVEmsThyristor.FunctionType.Ac2ActivePower ||
@@ -453,7 +454,8 @@ namespace RaltaLia.Instruments.CalsaRen
             LVThreadSafe.SetPropertyFromResKey(metersGroupBox, lTransition, "Meter", "Text");
             LVThreadSafe.SetPropertyFromResKey(labelStartStop, lTransition, "StartStop", "Text");
             
-            LVThreadSafe.SetPropertyFromResKey(firstKnobGrpBox, lTransition, "FiringAngle", "Text");
+            // The knob title follows the setting the knob controls now.
+            UpdateKnobSetting();
             LVThreadSafe.SetPropertyFromResKey(relayControlGrpBox, lTransition, "RelayControl", "Text");
             LVThreadSafe.SetPropertyFromResKey(labelOpenClose, lTransition, "OpenClose", "Text");
             LVThreadSafe.SetPropertyFromResKey(labelMotorRunning, lTransition, "MotorRunning", "Text");

@@ -715,6 +715,8 @@ namespace RaltaLia.Instruments.CalsaRen
 			// Closes controllers.
 			settings["StartStop"].Value = RaltaLia.Settings.StartStopStatus.OFF;
 			settings.WriteAllSettings();
+			// Continuous refresh ends with the window, so no refresh reaches the closed controllers.
+			StopContinuousRefresh();
 			this.moduleEms.CloseThyristors();
 		} // end OnClosing
 		

@@ -801,6 +801,7 @@ namespace RaltaLia.Instruments.CalsaRen
             this.WriteSetting("Q5");
             this.WriteSetting("Q6");
             this.WriteSetting("ControlInput");
+            this.WriteSetting("OnTimeControl");
             this.WriteSetting("ArcCosine");
             this.WriteSetting("ZeroCrossing");
             this.WriteSetting("LoadConfiguration");
@@ -854,6 +855,11 @@ namespace RaltaLia.Instruments.CalsaRen
             {
                 Module9063Packages.BasePackThyristor.CopyTo((object[])base["ThyristorType"].AllowedEnumValues, nbElements);
                 nbElements += Module9063Packages.BasePackThyristor.Length;
+            }
+            if (packs.SVCActive)
+            {
+                Module9063Packages.SVCPack.CopyTo((object[])base["ThyristorType"].AllowedEnumValues, nbElements);
+                nbElements += Module9063Packages.SVCPack.Length;
             }
             if (packs.ThyristorActive)
             {
@@ -1342,6 +1348,8 @@ namespace RaltaLia.Instruments.CalsaRen
                     // Otherwise the timer could see a half-changed function and show a wrong
                     // warning.
                     rangeTimer.Stop();
+                    // Each pass runs on the UI thread, which owns the controls it updates.
+                    rangeTimer.SynchronizingObject = moduleForm;
                     // Arms the one-time range prompt in OnTimerRange for this function change.
                     fctChanged = true;
                     moduleForm.DiagramPanel.UpdateDiagram();
@@ -1836,7 +1844,7 @@ namespace RaltaLia.Instruments.CalsaRen
         }
 
         /// <summary>
-        /// Runs on a timer thread about once per second. It polls the interface's input ranges for
+        /// Runs on the UI thread about once per second. It polls the interface's input ranges for
         /// inputs 3 and 4 and keeps the FeedbackMax limits, label and hardware value in step with
         /// them. It also checks the input 4 range each function needs, and can disable Start/Stop,
         /// warn the user or ask for a range update. The timer is stopped on entry and restarted on
@@ -1867,9 +1875,8 @@ namespace RaltaLia.Instruments.CalsaRen
                 rangeInitialized = true;
             }
 
-            // The timer callback runs on a thread-pool thread that does not inherit the UI
-            // culture. Setting it here makes the Strings resources used for display names and
-            // warnings come out in the selected language.
+            // The UI culture is set to the selected language here, so the Strings resources used
+            // for display names and warnings come out in that language.
             Thread.CurrentThread.CurrentUICulture = CultureInfo.CreateSpecificCulture(LVLanguage.GetLanguage());
 
             // Range of input 3, read fresh each pass. The E3, I4I3 and E3E2 checks below all
@@ -2017,8 +2024,8 @@ namespace RaltaLia.Instruments.CalsaRen
                     {
                         string msg = Strings.WarningRangeI4H + "\n\n" +
                             Strings.RangeWillBeChange;
-                        // Modal box shown from the timer thread with the module form as owner; the
-                        // timer is already stopped, so ticks cannot pile up behind it.
+                        // Modal box shown with the module form as owner; the timer is already
+                        // stopped, so ticks cannot pile up behind it.
                         MessageBox.Show(moduleForm, msg, Strings.LKEY_102, MessageBoxButtons.OK);
                         vApp.SendRangeUpdateNeeded(LVEmsGlobal.RangeSelection.DAIFlip);
                     }

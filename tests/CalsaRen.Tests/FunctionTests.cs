@@ -21,7 +21,7 @@ namespace RaltaLia.Instruments.CalsaRen.Tests
             "SetThyristorPower", "SetThyristorRelayControl", "SetThyristorFiringAngle", "SetThyristorPeriodInCycles",
             "SetThyristorOnTimeInCycles", "SetThyristorStartTime", "SetThyristorStopTime", "SetThyristorOutput1P",
             "SetThyristorOutput2P", "SetThyristorOutput3P", "SetThyristorOutput1N", "SetThyristorOutput2N",
-            "SetThyristorOutput3N", "SetThyristorControlInput", "SetThyristorArcCosine", "SetThyristorZeroCrossing",
+            "SetThyristorOutput3N", "SetThyristorControlInput", "SetThyristorOnTimeControl", "SetThyristorArcCosine", "SetThyristorZeroCrossing",
             "SetThyristorLoadConfig", "SetCtrlModeSinglePhase", "SetCtrlModeThreePhase", "SetThyristorCommandInput",
             "SetThyristorInverterLimit", "SetThyristorStarterMode", "SetThyristorMotorFullLoadAmps",
             "SetThyristorInitialTorque", "SetThyristorCurrentLimit", "SetThyristorTStart", "SetThyristorKickStartTime",

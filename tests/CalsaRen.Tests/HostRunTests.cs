@@ -4,7 +4,9 @@ namespace RaltaLia.Instruments.CalsaRen.Tests
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.IO;
+    using System.Runtime.Serialization.Formatters.Binary;
     using Xunit;
+    using LVEmsThyristor = RaltaLia.LVDacEms.LVEmsCommon.LVEmsThyristor;
 
     /// <summary>
     /// Runs programs as their users run them: a mono process whose output lines are collected.
@@ -75,6 +77,21 @@ namespace RaltaLia.Instruments.CalsaRen.Tests
             using (MonoProcess host = new MonoProcess("HostStandIn.exe", "--port 19265"))
             {
                 Assert.True(host.WaitForLine("OK packages 1 0"), string.Join("\n", host.Lines));
+                // The user's session is restored with the direct on-line starter, which refreshes
+                // continuously.
+                string file = Path.GetTempFileName();
+                host.Send("save " + file);
+                Assert.True(host.WaitForLine("OK saved " + typeof(CalsaRenSerializable).FullName + " to " + file));
+                BinaryFormatter formatter = new BinaryFormatter();
+                CalsaRenSerializable state;
+                using (FileStream stream = File.OpenRead(file))
+                    state = (CalsaRenSerializable)formatter.Deserialize(stream);
+                state.ThyristorType = (int)LVEmsThyristor.FunctionType.DcChopperControl;
+                using (FileStream stream = File.Create(file))
+                    formatter.Serialize(stream, state);
+                host.Send("restore " + file);
+                Assert.True(host.WaitForLine("DAI[0] RefreshThyristor()"), string.Join("\n", host.Lines));
+                File.Delete(file);
                 Started = host.Lines;
                 host.Send("close");
                 Exited = host.WaitForExit(60000);
@@ -106,8 +123,9 @@ namespace RaltaLia.Instruments.CalsaRen.Tests
             Assert.Contains("DAI[0] SetThyristorType(Ac1ActivePower)", session.Started);
         }
 
-        // Job 13: the host's Close stops the thyristors, writes all settings, closes the DAI and
-        // the host gets SavingState and Closing before the instrument exits.
+        // Job 13: the host's Close stops the thyristors, writes all settings, closes the DAI (no
+        // refresh reaches it after that) and the host gets SavingState and Closing, once, before
+        // the instrument exits.
         [Fact]
         public void HostCloseStopsWritesAndClosesThyristorsThenSavesState()
         {
@@ -118,7 +136,8 @@ namespace RaltaLia.Instruments.CalsaRen.Tests
             Assert.True(stop >= 0 && closeDai > stop, string.Join("\n", closed));
             Assert.Contains("DAI[0] SetThyristorFeedbackMax(1)", closed);
             Assert.True(closed.IndexOf("EVENT SavingState CalsaRenSerializable") > closeDai);
-            Assert.Contains("EVENT Closing", closed);
+            Assert.DoesNotContain("DAI[0] RefreshThyristor()", closed.GetRange(closeDai, closed.Count - closeDai));
+            Assert.Single(closed, l => l == "EVENT Closing");
         }
 
         // Job 2: CalsaRen.exe started on its own reaches the acquisition server at port 9165.

@@ -30,6 +30,7 @@ namespace RaltaLia.Instruments.CalsaRen.Tests
         [InlineData(LVEmsThyristor.FunctionType.AcArcCosine, "Cycle", "OnTimeInCycles", 5, "Up", 6, "SetThyristorOnTimeInCycles")]
         [InlineData(LVEmsThyristor.FunctionType.AcArcCosine, "Time", "OnTimeInS", 7.5, "Up", 7.501, "SetThyristorOnTimeInS")]
         [InlineData(LVEmsThyristor.FunctionType.MultipleDimmer, "", "Command", 50, "Wheel", 51, "SetThyristorCommand")]
+        [InlineData(LVEmsThyristor.FunctionType.DcChopperControl, "", "MotorFullLoadAmps", 1.2, "Up", 1.21, "SetThyristorMotorFullLoadAmps")]
         public void KnobSetsTheSettingItShows(LVEmsThyristor.FunctionType fn, string mode, string setting, double start,
             string turn, double expected, string dai)
         {
@@ -252,7 +253,7 @@ namespace RaltaLia.Instruments.CalsaRen.Tests
         [InlineData(LVEmsThyristor.FunctionType.AcArcCosine, "Time", "OnTimeInS", true, false, false, "MeterDutyCycleDesc")]
         [InlineData(LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime, "", "FiringAngle", true, false, false, null)]
         [InlineData(LVEmsThyristor.FunctionType.AcThreePhaseFullConductionTime, "Cycle", "OnTimeTitle", true, false, false, "MeterDutyCycleDesc")]
-        [InlineData(LVEmsThyristor.FunctionType.DcChopperControl, "", null, false, false, true, null)]
+        [InlineData(LVEmsThyristor.FunctionType.DcChopperControl, "", "MotorFullLoadAmps", false, false, true, null)]
         [InlineData(LVEmsThyristor.FunctionType.AcMotorFullServicePack, "", null, false, false, true, null)]
         public void GraphicPanelShowsWhatTheFunctionUses(LVEmsThyristor.FunctionType fn, string mode, string knob,
             bool startStop, bool relay, bool starter, string meter)

@@ -154,11 +154,15 @@ namespace RaltaLia.Instruments.CalsaRen.Tests
             f.Edit("ThyristorType", LVEmsThyristor.FunctionType.Ac2ActivePower);
             f.Edit("StartStop", StartStopStatus.ON);
             Mark();
+            bool offUiThread = true;
+            SettingsHandler stopped = (s, e) => offUiThread = f.Form.InvokeRequired;
+            f.Settings["StartStop"].SettingsChanged += stopped;
             try
             {
                 f.Dai.SetInputRangeSettingE(4, LVEmsGlobal.InputRangeE.MaxHigh);
                 Assert.True(InstrumentFixture.WaitFor(() => Count(AskFlipManByAuto) > 0, 3000));
                 Assert.Equal(StartStopStatus.OFF, f.Settings["StartStop"].Value);
+                Assert.False(offUiThread);
                 Assert.Equal(false, f.Dai.Values["SetThyristorPower"]);
                 Assert.True(f.Settings["StartStop"].ReadOnly);
                 Assert.False(f.OnUi(() => f.Panel.ButtonStartStop.Enabled));
@@ -173,6 +177,7 @@ namespace RaltaLia.Instruments.CalsaRen.Tests
             }
             finally
             {
+                f.Settings["StartStop"].SettingsChanged -= stopped;
                 RestoreInput4();
             }
             Assert.False(f.Settings["StartStop"].ReadOnly);

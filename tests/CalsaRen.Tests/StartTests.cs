@@ -23,6 +23,7 @@ namespace RaltaLia.Instruments.CalsaRen.Tests
             Assert.True(f.Dai.Values.ContainsKey("OpenThyristors"));
             Assert.Equal(DockState.DockRight, f.Form.ThyristorCtrlSettingsPanel.DockState);
             Assert.False(f.Form.ThyristorCtrlSettingsPanel.IsHidden);
+            Assert.Same(f.Form.ThyristorCtrlSettingsPanel, f.App.Module.SettingsPanel);
             Assert.Equal(DockState.Document, f.Form.DiagramPanel.DockState);
             Assert.True(f.OnUi(() => f.Panel.Visible));
             StatusStrip status = InstrumentFixture.Field<StatusStrip>(f.Form, "statusStrip");

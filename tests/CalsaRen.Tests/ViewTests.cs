@@ -158,6 +158,11 @@ namespace RaltaLia.Instruments.CalsaRen.Tests
                 Image second = f.OnUi(() => connections.Picture);
                 Assert.NotNull(second);
                 Assert.NotSame(first, second);
+
+                // Only the user's close hides it; another close reason (application exit) goes on.
+                FormClosingEventArgs exit = new FormClosingEventArgs(CloseReason.ApplicationExitCall, false);
+                f.OnUi(() => InstrumentFixture.Call(connections, "OnFormClosing", exit));
+                Assert.False(exit.Cancel);
             }
             finally
             {

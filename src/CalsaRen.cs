@@ -206,7 +206,7 @@ namespace RaltaLia.Instruments.CalsaRen
 					break;
 
 				case "IWindowsFormProxy":
-					app = (CalsaRen) CalsaRen.GetApp();
+					app = CalsaRen.GetApp();
 					Form form = app.MainForm;
 					if( form != null )
 						obj = new CalsaRenFormProxy( form );
@@ -241,7 +241,7 @@ namespace RaltaLia.Instruments.CalsaRen
 				if( !mInstrumentIsClosing )
 				{
 					LVLanguage.SetLanguage( language );
-					((CalsaRen)CalsaRen.GetApp()).Settings[ "Language"].Value = language;
+					CalsaRen.GetApp().Settings[ "Language"].Value = language;
 				}
 			}
 		}

@@ -520,7 +520,7 @@ namespace RaltaLia.Instruments.CalsaRen
         private void OnLoad(object sender, EventArgs e)
         {
             //Get Module Form
-            moduleForm = (CalsaRenModuleForm)((LVApp)CalsaRen.GetApp()).MainForm;
+            moduleForm = (CalsaRenModuleForm)CalsaRen.GetApp().MainForm;
             // moduleForm is assigned only in this handler. SetMeterData, UpdateKnobSetting and the
             // other methods that read it need Load to have run first.
             moduleForm.ThyristorCtrlGraphicPanel.FirstKnobButton.SetValueNoEvent((float)moduleForm.SettingsThyristor["FiringAngle"].Value);
@@ -709,7 +709,7 @@ namespace RaltaLia.Instruments.CalsaRen
             // stays checked.
             moduleForm.OnMeterToolbarButton((string)((CheckBox)sender).Tag);
 
-            ((CheckBox)refreshButton).Checked = false;
+            refreshButton.Checked = false;
         }
 
         /// <summary>

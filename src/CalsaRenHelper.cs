@@ -46,9 +46,9 @@ namespace RaltaLia.Instruments.CalsaRen
             // The form is resized and moved here, so this work has to run on the thread that owns
             // MainForm. From any other thread, the call is queued with BeginInvoke and this call
             // returns at once, before any setting is applied.
-            if (((LVApp)CalsaRen.GetApp()).MainForm.InvokeRequired)
+            if (CalsaRen.GetApp().MainForm.InvokeRequired)
             {
-                CalsaRenModuleForm form = (CalsaRenModuleForm)((LVApp)CalsaRen.GetApp()).MainForm;
+                CalsaRenModuleForm form = (CalsaRenModuleForm)CalsaRen.GetApp().MainForm;
                 form.BeginInvoke(
                     new MethodInvoker_AssignValuesToSettings(
                         this.AssignValuesToSettings),
@@ -56,7 +56,7 @@ namespace RaltaLia.Instruments.CalsaRen
             }
             else
             {
-                CalsaRenModuleForm form = (CalsaRenModuleForm)((LVApp)CalsaRen.GetApp()).MainForm;
+                CalsaRenModuleForm form = (CalsaRenModuleForm)CalsaRen.GetApp().MainForm;
                 // Location and size are applied before the lock is taken. Only the settings writes
                 // are guarded by the lock.
                 form.Location = thyristorDeserialize.WindowLocation;
@@ -66,18 +66,17 @@ namespace RaltaLia.Instruments.CalsaRen
                 // snapshot while these fields are written.
                 lock (settings)
                 {
-                    // The stored values are plain numbers. Each one is cast back to its enum or
-                    // float type, so that later reads such as (int)settings[...].Value and
-                    // (float)settings[...].Value unbox to the same type. A stored value outside
-                    // its enum's defined range is still accepted by the cast.
+                    // The stored values are plain numbers. Each enum is cast back to its type, so
+                    // that later reads such as (int)settings[...].Value unbox to the same type. A
+                    // stored value outside its enum's defined range is still accepted by the cast.
                     settings["ThyristorType"].Value =
                         (LVEmsThyristor.FunctionType)thyristorDeserialize.ThyristorType;
                     settings["FiringAngle"].Value =
-                        (float)thyristorDeserialize.FiringAngle;
+                        thyristorDeserialize.FiringAngle;
                     settings["StartTime"].Value =
-                        (float)thyristorDeserialize.StartTime;
+                        thyristorDeserialize.StartTime;
                     settings["StopTime"].Value =
-                        (float)thyristorDeserialize.StopTime;
+                        thyristorDeserialize.StopTime;
                     settings["Q1"].Value =
                         (LVEmsThyristor.QState)thyristorDeserialize.Q1;
                     settings["Q2"].Value =
@@ -115,23 +114,23 @@ namespace RaltaLia.Instruments.CalsaRen
                     settings["PeriodInCycles"].Value =
                         thyristorDeserialize.PeriodInCycles;
                     settings["PeriodInS"].Value =
-                        (float)thyristorDeserialize.PeriodInS;
+                        thyristorDeserialize.PeriodInS;
                     settings["OnTimeInCycles"].Value =
                         thyristorDeserialize.OnTimeInCycles;
                     settings["OnTimeInS"].Value =
-                        (float)thyristorDeserialize.OnTimeInS;
+                        thyristorDeserialize.OnTimeInS;
                     settings["CommandInput"].Value =
                         (LVEmsThyristor.CommandInputEnum)thyristorDeserialize.CommandInput;
                     settings["Command"].Value =
-                        (float)thyristorDeserialize.Command;
+                        thyristorDeserialize.Command;
                     settings["Kp"].Value =
-                        (float)thyristorDeserialize.Kp;
+                        thyristorDeserialize.Kp;
                     settings["Ki"].Value =
-                        (float)thyristorDeserialize.Ki;
+                        thyristorDeserialize.Ki;
                     settings["Feedback"].Value =
                         (LVEmsThyristor.FeedbackEnum)thyristorDeserialize.Feedback;
                     settings["FeedbackMax"].Value =
-                        (float)thyristorDeserialize.FeedbackMax;
+                        thyristorDeserialize.FeedbackMax;
                     settings["CutOffFreq"].Value =
                         thyristorDeserialize.CutOffFreq;
                     settings["InverterLimit"].Value =
@@ -139,13 +138,13 @@ namespace RaltaLia.Instruments.CalsaRen
                     settings["StarterMode"].Value =
                         (LVEmsThyristor.StarterModeEnum)thyristorDeserialize.StarterMode;
                     settings["MotorFullLoadAmps"].Value =
-                        (float)thyristorDeserialize.MotorFullLoadAmps;
+                        thyristorDeserialize.MotorFullLoadAmps;
                     settings["InitialTorque"].Value =
                         (LVEmsThyristor.InitialTorqueEnum)thyristorDeserialize.InitialTorque;
                     settings["CurrentLimit"].Value =
                         (LVEmsThyristor.CurrentLimitEnum)thyristorDeserialize.CurrentLimit;
                     // TStart is stored as an int, not as an enum like the other starter fields.
-                    settings["TStart"].Value = (int)thyristorDeserialize.TStart;
+                    settings["TStart"].Value = thyristorDeserialize.TStart;
                     settings["KickStartTime"].Value =
                         (LVEmsThyristor.KickStartTimeEnum)thyristorDeserialize.KickStartTime;
                     settings["SoftStop"].Value =
@@ -158,9 +157,9 @@ namespace RaltaLia.Instruments.CalsaRen
                     // Assign start/stop status to running state if control is to be disable
                     if(((LVEmsThyristor.FunctionType)settings["ThyristorType"].Value == LVEmsThyristor.FunctionType.DcChopperControl ||
                         (LVEmsThyristor.FunctionType)settings["ThyristorType"].Value == LVEmsThyristor.FunctionType.AcMotorFullServicePack))
-                        (settings)["StartStop"].Value = RaltaLia.Settings.StartStopStatus.ON;
+                        settings["StartStop"].Value = RaltaLia.Settings.StartStopStatus.ON;
                     else
-                        (settings)["StartStop"].Value = RaltaLia.Settings.StartStopStatus.OFF;
+                        settings["StartStop"].Value = RaltaLia.Settings.StartStopStatus.OFF;
                 }
             }
         }
@@ -173,7 +172,7 @@ namespace RaltaLia.Instruments.CalsaRen
             CalsaRenSettings settings,
             ref CalsaRenSerializable thyristorSerialize)
         {
-            CalsaRenModuleForm form = (CalsaRenModuleForm)((LVApp)CalsaRen.GetApp()).MainForm;
+            CalsaRenModuleForm form = (CalsaRenModuleForm)CalsaRen.GetApp().MainForm;
 
             // Every Value is unboxed with a cast that must match the stored type exactly: an enum
             // or int as int, a float as float. Any other boxed type makes the cast throw

@@ -204,7 +204,7 @@ namespace RaltaLia.Instruments.CalsaRen
 			LVEmsThyristor.CtrlModeThreePhase ctrlMode3Ph = (LVEmsThyristor.CtrlModeThreePhase)this.settings["CtrlModeThreePhase"].Value;
 			LVEmsThyristor.ControlInputEnum controlInput = (LVEmsThyristor.ControlInputEnum)this.settings["ControlInput"].Value;
 			LVEmsThyristor.OnTimeControlEnum onTimeControl = (LVEmsThyristor.OnTimeControlEnum)this.settings["OnTimeControl"].Value;
-			instrument = ((CalsaRen)CalsaRen.GetApp()).GetType().Name;
+			instrument = CalsaRen.GetApp().GetType().Name;
 			instrumentName = Strings.LKEY_120;
 			// The list is emptied first, so each call returns a complete new set of columns rather
 			// than adding to an earlier one.
@@ -331,7 +331,7 @@ namespace RaltaLia.Instruments.CalsaRen
 		public void GetTableData(ref ArrayList data)
 		{
 			LVModule module = CalsaRen.GetApp().Module;
-			string instrument = ((CalsaRen)CalsaRen.GetApp()).GetType().Name;
+			string instrument = CalsaRen.GetApp().GetType().Name;
 			LVRecordData lvrecorddata1 = new LVRecordData();
 			LVEmsThyristor.FunctionType function = (LVEmsThyristor.FunctionType)this.settings["ThyristorType"].Value;
 			LVEmsThyristor.CtrlModeSinglePhase ctrlMode1Ph = (LVEmsThyristor.CtrlModeSinglePhase)this.settings["CtrlModeSinglePhase"].Value;
@@ -469,7 +469,7 @@ namespace RaltaLia.Instruments.CalsaRen
 		public void SetACNetwork(LVEmsGlobal.ACNetwork network)
 		{
 			// Get the setting object.
-			CalsaRenSettings settings = ((CalsaRenModuleForm)((LVApp)CalsaRen.GetApp()).MainForm).SettingsThyristor;
+			CalsaRenSettings settings = ((CalsaRenModuleForm)CalsaRen.GetApp().MainForm).SettingsThyristor;
 
 			// Set default values based on format (60Hz or 50Hz).
 			if (network == LVEmsGlobal.ACNetwork.Net240Vac60Hz || network == LVEmsGlobal.ACNetwork.Net208Vac60Hz)
@@ -492,7 +492,7 @@ namespace RaltaLia.Instruments.CalsaRen
 		public void SetModule9063Index(int index)
 		{
 			// Get the setting object.
-			CalsaRenSettings settings = ((CalsaRenModuleForm)((LVApp)CalsaRen.GetApp()).MainForm).SettingsThyristor;
+			CalsaRenSettings settings = ((CalsaRenModuleForm)CalsaRen.GetApp().MainForm).SettingsThyristor;
 			LVModule module = CalsaRen.GetApp().Module;
 			// The controller is chosen by module index. The serial number it reports is what
 			// SetConnectionState later matches events against.
@@ -651,7 +651,7 @@ namespace RaltaLia.Instruments.CalsaRen
 		/// </summary>
 		protected override void Initialize()
 		{
-			CalsaRenSettings settings = ((CalsaRenModuleForm)((LVApp)CalsaRen.GetApp()).MainForm).SettingsThyristor;
+			CalsaRenSettings settings = ((CalsaRenModuleForm)CalsaRen.GetApp().MainForm).SettingsThyristor;
 			// Create settings panels. Do not change the order.
 			// Get the IEmsDaiController.
 			LVModule module = CalsaRen.GetApp().Module;
@@ -704,14 +704,14 @@ namespace RaltaLia.Instruments.CalsaRen
 		/// </summary>
 		private void OnClosing(object sender, CancelEventArgs e)
 		{	
-			CalsaRenSettings settings = ((CalsaRenModuleForm)((LVApp)CalsaRen.GetApp()).MainForm).SettingsThyristor;
+			CalsaRenSettings settings = ((CalsaRenModuleForm)CalsaRen.GetApp().MainForm).SettingsThyristor;
 			LVModule module = CalsaRen.GetApp().Module;
 			IFactory factory = module.AcqFactory;
 			this.moduleEms = (IEmsDaiController)factory.GetMultiInstanceOf(typeof(IEmsDaiController), this.module9063Index);
-			IntPtr ptr = ((LVApp)CalsaRen.GetApp()).GetWndParent();
+			IntPtr ptr = CalsaRen.GetApp().GetWndParent();
 			// Activation and focus go back to the parent window before this window closes.
 			Win32.SetActiveWindow(ptr.ToInt32());
-			Win32.SetFocus(((IntPtr)((LVApp)CalsaRen.GetApp()).GetWndParent()).ToInt32());
+			Win32.SetFocus(CalsaRen.GetApp().GetWndParent().ToInt32());
 			// Closes controllers.
 			settings["StartStop"].Value = RaltaLia.Settings.StartStopStatus.OFF;
 			settings.WriteAllSettings();
@@ -854,7 +854,7 @@ namespace RaltaLia.Instruments.CalsaRen
 		/// <param name="obj">Value of the data recorded.</param>
 		private void AddRecord(ref ArrayList data, string text, string obj)
 		{
-			string instrument = ((CalsaRen)CalsaRen.GetApp()).GetType().Name;
+			string instrument = CalsaRen.GetApp().GetType().Name;
 			LVRecordData lvrecorddata = new LVRecordData();
 			float temp;
 			try 

@@ -563,7 +563,7 @@ namespace RaltaLia.Instruments.CalsaRen
         {
             // The module, form and controller are looked up again on each call, so writes always
             // go to the interface selected by module9063Index at that moment.
-            CalsaRenModule module = (CalsaRenModule)CalsaRen.GetApp().Module;
+            CalsaRenModule module = CalsaRen.GetApp().Module;
             CalsaRenModuleForm moduleForm = (CalsaRenModuleForm)module.ModuleForm;
 
             IFactory acqFactory = module.AcqFactory;
@@ -902,7 +902,7 @@ namespace RaltaLia.Instruments.CalsaRen
         /// </summary>
         public void UpdateDisplayName()
         {
-            CalsaRenModule module = (CalsaRenModule)CalsaRen.GetApp().Module;
+            CalsaRenModule module = CalsaRen.GetApp().Module;
             IFactory acqFactory = module.AcqFactory;
             IEmsDaiController daiController = (IEmsDaiController)acqFactory.GetMultiInstanceOf(typeof(IEmsDaiController), module9063Index);
 
@@ -1087,7 +1087,7 @@ namespace RaltaLia.Instruments.CalsaRen
         /// </summary>
         protected void OnSettingsChanged(object sender, SettingEventArgs args)
         {
-            CalsaRenModule module = (CalsaRenModule)CalsaRen.GetApp().Module;
+            CalsaRenModule module = CalsaRen.GetApp().Module;
             CalsaRenModuleForm moduleForm = (CalsaRenModuleForm)module.ModuleForm;
             IFactory acqFactory = module.AcqFactory;
             IEmsDaiController daiController = (IEmsDaiController)acqFactory.GetMultiInstanceOf(typeof(IEmsDaiController), module9063Index);
@@ -1599,7 +1599,7 @@ namespace RaltaLia.Instruments.CalsaRen
         /// </summary>
         private void UpdateInterface()
         {
-            CalsaRenModule module = (CalsaRenModule)CalsaRen.GetApp().Module;
+            CalsaRenModule module = CalsaRen.GetApp().Module;
             CalsaRenModuleForm moduleForm = (CalsaRenModuleForm)module.ModuleForm;
             IFactory acqFactory = module.AcqFactory;
             IEmsDaiController daiController = (IEmsDaiController)acqFactory.GetMultiInstanceOf(typeof(IEmsDaiController), module9063Index);
@@ -1855,7 +1855,7 @@ namespace RaltaLia.Instruments.CalsaRen
         {
             CalsaRen vApp = (CalsaRen)(LVApp.GetApp(typeof(CalsaRen)));
 
-            LVModule iModule = (LVModule)(CalsaRen.GetApp().Module);
+            LVModule iModule = CalsaRen.GetApp().Module;
             CalsaRenModuleForm moduleForm = (CalsaRenModuleForm)iModule.ModuleForm;
             LVEmsThyristor.FunctionType fct = (LVEmsThyristor.FunctionType)this["ThyristorType"].Value;
             IFactory acqFactory = iModule.AcqFactory;

@@ -391,10 +391,6 @@ namespace RaltaLia.Instruments.CalsaRen
         /// </summary>
         public void UpdateKnobsAndMetersPosition()
         {
-            CalsaRenModule lModule = CalsaRen.GetApp().Module;
-            CalsaRenModuleForm lModuleForm = (CalsaRenModuleForm)lModule.ModuleForm;
-            LVEmsThyristor.FunctionType lThyristorType = (LVEmsThyristor.FunctionType)moduleForm.SettingsThyristor["ThyristorType"].Value;
-            
             //the knob default position
             int position = 12;
 

@@ -115,8 +115,7 @@ namespace RaltaLia.Instruments.CalsaRen
         protected IAcqDataProvider InitializeData()
         {
             CalsaRen app = (CalsaRen)LVApp.GetApp(typeof(CalsaRen));
-            LVBasicAcqDataProvider feedbackData = null;
-            feedbackData = (LVBasicAcqDataProvider)app.AcqFactory.CreateMultiInstance(
+            LVBasicAcqDataProvider feedbackData = (LVBasicAcqDataProvider)app.AcqFactory.CreateMultiInstance(
                 typeof(LVBasicAcqDataProvider),
                 module9063Index,
                 null);

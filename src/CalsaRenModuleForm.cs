@@ -198,7 +198,7 @@ namespace RaltaLia.Instruments.CalsaRen
 		/// <param name="setting">Data recorded. Must contain a list of <see cref="RaltaLia.LVRecordSetting"/>.</param>
 		public void GetTableSetting(ref string instrument, ref string instrumentName, ref ArrayList setting)
 		{
-			LVRecordSetting lvrecordsettingArray = new LVRecordSetting();
+			LVRecordSetting lvrecordsettingArray;
 			LVEmsThyristor.FunctionType function = (LVEmsThyristor.FunctionType)this.settings["ThyristorType"].Value;
 			LVEmsThyristor.CtrlModeSinglePhase ctrlMode1Ph = (LVEmsThyristor.CtrlModeSinglePhase)this.settings["CtrlModeSinglePhase"].Value;
 			LVEmsThyristor.CtrlModeThreePhase ctrlMode3Ph = (LVEmsThyristor.CtrlModeThreePhase)this.settings["CtrlModeThreePhase"].Value;
@@ -330,9 +330,6 @@ namespace RaltaLia.Instruments.CalsaRen
 		/// <param name="data">Data recorded. Must contain a list of <see cref="RaltaLia.LVRecordData"/>.</param>
 		public void GetTableData(ref ArrayList data)
 		{
-			LVModule module = CalsaRen.GetApp().Module;
-			string instrument = CalsaRen.GetApp().GetType().Name;
-			LVRecordData lvrecorddata1 = new LVRecordData();
 			LVEmsThyristor.FunctionType function = (LVEmsThyristor.FunctionType)this.settings["ThyristorType"].Value;
 			LVEmsThyristor.CtrlModeSinglePhase ctrlMode1Ph = (LVEmsThyristor.CtrlModeSinglePhase)this.settings["CtrlModeSinglePhase"].Value;
 			LVEmsThyristor.CtrlModeThreePhase ctrlMode3Ph = (LVEmsThyristor.CtrlModeThreePhase)this.settings["CtrlModeThreePhase"].Value;
@@ -840,7 +837,6 @@ namespace RaltaLia.Instruments.CalsaRen
 
 		private void StopContinuousRefresh()
 		{
-			LVEmsThyristor.FunctionType function = (LVEmsThyristor.FunctionType)this.settings["ThyristorType"].Value;
 			this.timerRefresh.Stop();
 			this.viewContinuousRefreshMenu.Checked = false;
 			this.thyristorCtrlGraphic.ContRefreshButton.Checked = false;
@@ -855,7 +851,6 @@ namespace RaltaLia.Instruments.CalsaRen
 		private void AddRecord(ref ArrayList data, string text, string obj)
 		{
 			string instrument = CalsaRen.GetApp().GetType().Name;
-			LVRecordData lvrecorddata = new LVRecordData();
 			float temp;
 			try 
 			{
@@ -868,7 +863,7 @@ namespace RaltaLia.Instruments.CalsaRen
 			{
 				temp = 0;
 			}
-			lvrecorddata =  new LVRecordData(instrument, text, temp);
+			LVRecordData lvrecorddata = new LVRecordData(instrument, text, temp);
 			data.Add(lvrecorddata);
 		} // end AddRecord
 		private void SelectStartOrStopMeter()
@@ -876,8 +871,6 @@ namespace RaltaLia.Instruments.CalsaRen
 			LVEmsThyristor.FunctionType function = (LVEmsThyristor.FunctionType)this.settings["ThyristorType"].Value;	
 			StartStopStatus start_Stop = (StartStopStatus)this.settings["StartStop"].Value;
 			LVEmsThyristor.ControlInputEnum controlInput = (LVEmsThyristor.ControlInputEnum)this.settings["ControlInput"].Value;
-			LVEmsThyristor.OnTimeControlEnum onTimeControl = (LVEmsThyristor.OnTimeControlEnum)this.settings["OnTimeControl"].Value;
-			LVEmsThyristor.CommandInputEnum commandInput = (LVEmsThyristor.CommandInputEnum)this.settings["CommandInput"].Value;
 
 			LVEmsThyristor.CtrlModeSinglePhase ctrlMode1Ph = (LVEmsThyristor.CtrlModeSinglePhase)this.settings["CtrlModeSinglePhase"].Value;
 			LVEmsThyristor.CtrlModeThreePhase ctrlMode3Ph = (LVEmsThyristor.CtrlModeThreePhase)this.settings["CtrlModeThreePhase"].Value;

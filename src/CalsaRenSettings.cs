@@ -570,7 +570,6 @@ namespace RaltaLia.Instruments.CalsaRen
             // module9063Index selects which interface instance receives the settings; it is set
             // through SetModule9063Index.
             IEmsDaiController daiController = (IEmsDaiController)acqFactory.GetMultiInstanceOf(typeof(IEmsDaiController), module9063Index);
-            LVEmsThyristor.FunctionType fct = (LVEmsThyristor.FunctionType)this["ThyristorType"].Value;
             LVEmsGlobal.ErrorType error = LVEmsGlobal.ErrorType.NoError;
 
             // Unknown names fall through the switch and send nothing.
@@ -772,10 +771,6 @@ namespace RaltaLia.Instruments.CalsaRen
         /// </summary>
         public override void WriteAllSettings()
         {
-            LVModule module = CalsaRen.GetApp().Module;
-            IFactory acqFactory = module.AcqFactory;
-            IEmsDaiController daiController = (IEmsDaiController)acqFactory.GetMultiInstanceOf(typeof(IEmsDaiController), module9063Index);
-
             this.WriteSetting("StartStop");
             this.WriteSetting("RelayControl");
             this.WriteSetting("FiringAngle");
@@ -1601,8 +1596,6 @@ namespace RaltaLia.Instruments.CalsaRen
         {
             CalsaRenModule module = CalsaRen.GetApp().Module;
             CalsaRenModuleForm moduleForm = (CalsaRenModuleForm)module.ModuleForm;
-            IFactory acqFactory = module.AcqFactory;
-            IEmsDaiController daiController = (IEmsDaiController)acqFactory.GetMultiInstanceOf(typeof(IEmsDaiController), module9063Index);
 
             this["FiringAngle"].Visible = false;
             this["StartStop"].Visible = false;

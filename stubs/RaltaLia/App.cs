@@ -311,10 +311,6 @@ namespace RaltaLia
     [Serializable]
     public class LVRecordSetting
     {
-        public LVRecordSetting()
-        {
-        }
-
         public LVRecordSetting(string instrument, string name, string unit, string extra)
         {
             Instrument = instrument;
@@ -333,10 +329,6 @@ namespace RaltaLia
     [Serializable]
     public class LVRecordData
     {
-        public LVRecordData()
-        {
-        }
-
         public LVRecordData(string instrument, string name, float value)
         {
             Instrument = instrument;

@@ -256,7 +256,7 @@ namespace RaltaLia.Instruments.CalsaRen
             LVEmsThyristor.CommandInputEnum lCommandInput = (LVEmsThyristor.CommandInputEnum)moduleForm.SettingsThyristor["CommandInput"].Value;
 
             //translations
-            Type lTransition = typeof(Strings);
+            Type lTranslation = typeof(Strings);
 
             //setup knobs
             // Initialize the firing angle setting
@@ -286,7 +286,7 @@ namespace RaltaLia.Instruments.CalsaRen
                 if (lCommandInput == LVEmsThyristor.CommandInputEnum.Manual)
                 {
                     moduleForm.SettingsThyristor["Command"].Visible = true;
-                    LVThreadSafe.SetPropertyFromResKey(this, lTransition, "Command", "FirstKnobGrpBoxText");
+                    LVThreadSafe.SetPropertyFromResKey(this, lTranslation, "Command", "FirstKnobGrpBoxText");
 
                     firstKnobButton.FineStep = System.Convert.ToSingle(moduleForm.SettingsThyristor["Command"].FineStep);
                     // SetValueNoEvent moves the knob without raising ValueChanged, so loading a
@@ -304,7 +304,7 @@ namespace RaltaLia.Instruments.CalsaRen
                 firstKnobButton.MinValue = (float)moduleForm.SettingsThyristor["MotorFullLoadAmps"].Bottom;
                 firstKnobButton.MinText = ((float)moduleForm.SettingsThyristor["MotorFullLoadAmps"].Bottom).ToString();
 
-                LVThreadSafe.SetPropertyFromResKey(this, lTransition, "MotorFullLoadAmps", "FirstKnobGrpBoxText");
+                LVThreadSafe.SetPropertyFromResKey(this, lTranslation, "MotorFullLoadAmps", "FirstKnobGrpBoxText");
 
                 firstKnobButton.FineStep = System.Convert.ToSingle(moduleForm.SettingsThyristor["MotorFullLoadAmps"].FineStep);
                 firstKnobButton.SetValueNoEvent((float)moduleForm.SettingsThyristor["MotorFullLoadAmps"].Value);
@@ -328,7 +328,7 @@ namespace RaltaLia.Instruments.CalsaRen
                     firstKnobButton.MaxValue = 180;
                     firstKnobButton.MaxText = "180";
 
-                    LVThreadSafe.SetPropertyFromResKey(this, lTransition, "FiringAngle", "FirstKnobGrpBoxText");
+                    LVThreadSafe.SetPropertyFromResKey(this, lTranslation, "FiringAngle", "FirstKnobGrpBoxText");
 
                     firstKnobButton.FineStep = System.Convert.ToSingle(moduleForm.SettingsThyristor["FiringAngle"].FineStep);
                     firstKnobButton.SetValueNoEvent((float)moduleForm.SettingsThyristor["FiringAngle"].Value);
@@ -353,7 +353,7 @@ namespace RaltaLia.Instruments.CalsaRen
                     firstKnobButton.MaxValue = (int)(moduleForm.SettingsThyristor["PeriodInCycles"].Value);
                     firstKnobButton.MaxText = ((int)moduleForm.SettingsThyristor["PeriodInCycles"].Value).ToString();
 
-                    LVThreadSafe.SetPropertyFromResKey(this, lTransition, "OnTimeTitle", "FirstKnobGrpBoxText");
+                    LVThreadSafe.SetPropertyFromResKey(this, lTranslation, "OnTimeTitle", "FirstKnobGrpBoxText");
 
                     firstKnobButton.FineStep = System.Convert.ToSingle(moduleForm.SettingsThyristor["OnTimeInCycles"].FineStep);
                     firstKnobButton.SetValueNoEvent((int)moduleForm.SettingsThyristor["OnTimeInCycles"].Value);
@@ -373,7 +373,7 @@ namespace RaltaLia.Instruments.CalsaRen
                     firstKnobButton.MaxValue = (float)moduleForm.SettingsThyristor["PeriodInS"].Value;
                     firstKnobButton.MaxText = ((float)moduleForm.SettingsThyristor["PeriodInS"].Value).ToString();
 
-                    LVThreadSafe.SetPropertyFromResKey(this, lTransition, "OnTimeInS", "FirstKnobGrpBoxText");
+                    LVThreadSafe.SetPropertyFromResKey(this, lTranslation, "OnTimeInS", "FirstKnobGrpBoxText");
 
                     firstKnobButton.FineStep = System.Convert.ToSingle(moduleForm.SettingsThyristor["OnTimeInS"].FineStep);
                     firstKnobButton.SetValueNoEvent((float)moduleForm.SettingsThyristor["OnTimeInS"].Value);
@@ -440,24 +440,24 @@ namespace RaltaLia.Instruments.CalsaRen
         public override void OnTranslate(object paramSender, EventArgs paramEvent)
         {
             //translations
-            Type lTransition = typeof(Strings);
+            Type lTranslation = typeof(Strings);
 
             // The base translation runs first. The explicit keys below then overwrite any texts it
             // set.
             base.OnTranslate(paramSender, paramEvent);
 
             //language (groupboxes)
-            LVThreadSafe.SetPropertyFromResKey(metersGroupBox, lTransition, "Meter", "Text");
-            LVThreadSafe.SetPropertyFromResKey(labelStartStop, lTransition, "StartStop", "Text");
+            LVThreadSafe.SetPropertyFromResKey(metersGroupBox, lTranslation, "Meter", "Text");
+            LVThreadSafe.SetPropertyFromResKey(labelStartStop, lTranslation, "StartStop", "Text");
             
             // The knob title follows the setting the knob controls now.
             UpdateKnobSetting();
-            LVThreadSafe.SetPropertyFromResKey(relayControlGrpBox, lTransition, "RelayControl", "Text");
-            LVThreadSafe.SetPropertyFromResKey(labelOpenClose, lTransition, "OpenClose", "Text");
-            LVThreadSafe.SetPropertyFromResKey(labelMotorRunning, lTransition, "MotorRunning", "Text");
-            LVThreadSafe.SetPropertyFromResKey(labelOverload, lTransition, "Overload", "Text");
-            LVThreadSafe.SetPropertyFromResKey(labelCold, lTransition, "Cold", "Text");
-            LVThreadSafe.SetPropertyFromResKey(labelHot, lTransition, "Hot", "Text");
+            LVThreadSafe.SetPropertyFromResKey(relayControlGrpBox, lTranslation, "RelayControl", "Text");
+            LVThreadSafe.SetPropertyFromResKey(labelOpenClose, lTranslation, "OpenClose", "Text");
+            LVThreadSafe.SetPropertyFromResKey(labelMotorRunning, lTranslation, "MotorRunning", "Text");
+            LVThreadSafe.SetPropertyFromResKey(labelOverload, lTranslation, "Overload", "Text");
+            LVThreadSafe.SetPropertyFromResKey(labelCold, lTranslation, "Cold", "Text");
+            LVThreadSafe.SetPropertyFromResKey(labelHot, lTranslation, "Hot", "Text");
 
             UpdateMeters();
         }
@@ -831,7 +831,7 @@ namespace RaltaLia.Instruments.CalsaRen
         private void UpdateFiringAngleMeter()
         {
             //translations
-            Type lTransition = typeof(Strings);
+            Type lTranslation = typeof(Strings);
 
             //initial panel setings
             this.metersGroupBox.Width = 130;
@@ -842,7 +842,7 @@ namespace RaltaLia.Instruments.CalsaRen
             this.meter1.MeterType = new LVMeterType("FiringAngle", 0, new CalsaRenAngleFunction());
             this.meter1.Precision = "#0.0";
 
-            LVThreadSafe.SetPropertyFromResKey(this.meter1, lTransition, "MeterFiringAngleDesc", "Description");
+            LVThreadSafe.SetPropertyFromResKey(this.meter1, lTranslation, "MeterFiringAngleDesc", "Description");
             // The mode index is reset to 0 and applied, so each rebuild starts from the first mode
             // of the new meter type.
             this.meter1.Modes.CurrentModeIndex = 0;
@@ -856,14 +856,14 @@ namespace RaltaLia.Instruments.CalsaRen
         private void UpdateLineCurrentMeter()
         {
             //translations
-            Type lTransition = typeof(Strings);
+            Type lTranslation = typeof(Strings);
 
             // The line current and recovery time meters do not change the meter group's
             // visibility. They sit in the contactor group, which UpdateButtonSetting shows.
             this.meter2.MeterType = new LVMeterType("LineCurrent", 0, new CalsaRenCurrentFunction());
             this.meter2.Precision = "#0";
 
-            LVThreadSafe.SetPropertyFromResKey(this.meter2, lTransition, "MeterLineCurrentDesc", "Description");
+            LVThreadSafe.SetPropertyFromResKey(this.meter2, lTranslation, "MeterLineCurrentDesc", "Description");
             this.meter2.Modes.CurrentModeIndex = 0;
             this.meter2.UpdateMode();
         }
@@ -874,12 +874,12 @@ namespace RaltaLia.Instruments.CalsaRen
         private void UpdateRecoveryTimeMeter()
         {
             //translations
-            Type lTransition = typeof(Strings);
+            Type lTranslation = typeof(Strings);
 
             this.meter3.MeterType = new LVMeterType("RecoveryTime", 0, new CalsaRenTimeFunction());
             this.meter3.Precision = "#0";
 
-            LVThreadSafe.SetPropertyFromResKey(this.meter3, lTransition, "MeterRecoveryTimeDesc", "Description");
+            LVThreadSafe.SetPropertyFromResKey(this.meter3, lTranslation, "MeterRecoveryTimeDesc", "Description");
             this.meter3.Modes.CurrentModeIndex = 0;
             this.meter3.UpdateMode();
         }
@@ -890,7 +890,7 @@ namespace RaltaLia.Instruments.CalsaRen
         private void UpdateDutyCycleMeter()
         {
             //translations
-            Type lTransition = typeof(Strings);
+            Type lTranslation = typeof(Strings);
 
             //initial panel settings
             this.metersGroupBox.Width = 130;
@@ -900,7 +900,7 @@ namespace RaltaLia.Instruments.CalsaRen
             this.meter1.MeterType = new LVMeterType("DutyCycle", 0, new CalsaRenDutyCycleFunction());
             this.meter1.Precision = "#0.0";
 
-            LVThreadSafe.SetPropertyFromResKey(this.meter1, lTransition, "MeterDutyCycleDesc", "Description");
+            LVThreadSafe.SetPropertyFromResKey(this.meter1, lTranslation, "MeterDutyCycleDesc", "Description");
             this.meter1.Modes.CurrentModeIndex = 0;
             this.meter1.UpdateMode();
             this.meter1.Visible = true;

@@ -198,7 +198,7 @@ namespace RaltaLia.Instruments.CalsaRen
 		/// <param name="setting">Data recorded. Must contain a list of <see cref="RaltaLia.LVRecordSetting"/>.</param>
 		public void GetTableSetting(ref string instrument, ref string instrumentName, ref ArrayList setting)
 		{
-			LVRecordSetting lvrecordsettingArray;
+			LVRecordSetting recordSetting;
 			LVEmsThyristor.FunctionType function = (LVEmsThyristor.FunctionType)this.settings["ThyristorType"].Value;
 			LVEmsThyristor.CtrlModeSinglePhase ctrlMode1Ph = (LVEmsThyristor.CtrlModeSinglePhase)this.settings["CtrlModeSinglePhase"].Value;
 			LVEmsThyristor.CtrlModeThreePhase ctrlMode3Ph = (LVEmsThyristor.CtrlModeThreePhase)this.settings["CtrlModeThreePhase"].Value;
@@ -214,9 +214,9 @@ namespace RaltaLia.Instruments.CalsaRen
 			{
 				// When the meter is visible, only the meter column is recorded, and the firing
 				// angle and on-time columns are skipped.
-				lvrecordsettingArray = new LVRecordSetting(instrument, this.thyristorCtrlGraphic.Meter.MeterName + ": " + this.thyristorCtrlGraphic.Meter.Description, 
+				recordSetting = new LVRecordSetting(instrument, this.thyristorCtrlGraphic.Meter.MeterName + ": " + this.thyristorCtrlGraphic.Meter.Description, 
 						this.thyristorCtrlGraphic.Meter.Modes.CurrentUnits.CurrentSingleUnit, "");
-				setting.Add(lvrecordsettingArray);
+				setting.Add(recordSetting);
 			}
 			//FiringAngle
 			else
@@ -232,8 +232,8 @@ namespace RaltaLia.Instruments.CalsaRen
 					if (controlInput == LVEmsThyristor.ControlInputEnum.Manual)
 					{ 
 
-						lvrecordsettingArray = new LVRecordSetting(instrument, Strings.DataFiringAngle, "°", "");
-						setting.Add(lvrecordsettingArray);
+						recordSetting = new LVRecordSetting(instrument, Strings.DataFiringAngle, "°", "");
+						setting.Add(recordSetting);
 					}
 				}
 				//On Time (%)
@@ -245,82 +245,82 @@ namespace RaltaLia.Instruments.CalsaRen
 					// Its value is taken from OnTimeInCycles in GetTableData.
 					if (onTimeControl == LVEmsThyristor.OnTimeControlEnum.Manual)
 					{
-						lvrecordsettingArray = new LVRecordSetting(instrument, Strings.DataDutyCycle, "%", "");
-						setting.Add(lvrecordsettingArray);
+						recordSetting = new LVRecordSetting(instrument, Strings.DataDutyCycle, "%", "");
+						setting.Add(recordSetting);
 					}
 				}
 			}
 			//Start Time
 			if (this.settings["StartTime"].Visible) 
 			{
-				lvrecordsettingArray = new LVRecordSetting(instrument, this.settings["StartTime"].DisplayName, "s", "");
-				setting.Add(lvrecordsettingArray);
+				recordSetting = new LVRecordSetting(instrument, this.settings["StartTime"].DisplayName, "s", "");
+				setting.Add(recordSetting);
 			}
 			//Stop Time
 			if (this.settings["StopTime"].Visible) 
 			{
-				lvrecordsettingArray = new LVRecordSetting(instrument, this.settings["StopTime"].DisplayName, "s", "");
-				setting.Add(lvrecordsettingArray);
+				recordSetting = new LVRecordSetting(instrument, this.settings["StopTime"].DisplayName, "s", "");
+				setting.Add(recordSetting);
 			}
 			//Command
 			if (this.settings["Command"].Visible) 
 			{
-				lvrecordsettingArray = new LVRecordSetting(instrument, this.settings["Command"].DisplayName, "%", "");
-				setting.Add(lvrecordsettingArray);
+				recordSetting = new LVRecordSetting(instrument, this.settings["Command"].DisplayName, "%", "");
+				setting.Add(recordSetting);
 			}
 			//Kp
 			if (this.settings["Kp"].Visible) 
 			{
-				lvrecordsettingArray = new LVRecordSetting(instrument, this.settings["Kp"].DisplayName, "", "");
-				setting.Add(lvrecordsettingArray);
+				recordSetting = new LVRecordSetting(instrument, this.settings["Kp"].DisplayName, "", "");
+				setting.Add(recordSetting);
 			}
 			//Ki
 			if (this.settings["Ki"].Visible) 
 			{
-				lvrecordsettingArray = new LVRecordSetting(instrument, this.settings["Ki"].DisplayName, "", "");
-				setting.Add(lvrecordsettingArray);
+				recordSetting = new LVRecordSetting(instrument, this.settings["Ki"].DisplayName, "", "");
+				setting.Add(recordSetting);
 			}
 			//Cut-off Freq 
 			if (this.settings["CutOffFreq"].Visible) 
 			{
-				lvrecordsettingArray = new LVRecordSetting(instrument, this.settings["CutOffFreq"].DisplayName, "Hz", "");
-				setting.Add(lvrecordsettingArray);
+				recordSetting = new LVRecordSetting(instrument, this.settings["CutOffFreq"].DisplayName, "Hz", "");
+				setting.Add(recordSetting);
 			}
 			//Period (Cycles)
 			if (this.settings["PeriodInCycles"].Visible) 
 			{
-				lvrecordsettingArray = new LVRecordSetting(instrument, this.settings["PeriodInCycles"].DisplayName, "", "");
-				setting.Add(lvrecordsettingArray);
+				recordSetting = new LVRecordSetting(instrument, this.settings["PeriodInCycles"].DisplayName, "", "");
+				setting.Add(recordSetting);
 			}
 			//On Time (Cycles)
 			if (this.settings["OnTimeInCycles"].Visible) 
 			{
-				lvrecordsettingArray = new LVRecordSetting(instrument, this.settings["OnTimeInCycles"].DisplayName, "", "");
-				setting.Add(lvrecordsettingArray);
+				recordSetting = new LVRecordSetting(instrument, this.settings["OnTimeInCycles"].DisplayName, "", "");
+				setting.Add(recordSetting);
 			}
 			//Period (s)
 			if (this.settings["PeriodInS"].Visible) 
 			{
-				lvrecordsettingArray = new LVRecordSetting(instrument, this.settings["PeriodInS"].DisplayName, "s", "");
-				setting.Add(lvrecordsettingArray);
+				recordSetting = new LVRecordSetting(instrument, this.settings["PeriodInS"].DisplayName, "s", "");
+				setting.Add(recordSetting);
 			}
 			//On Time (s)
 			if (this.settings["OnTimeInS"].Visible) 
 			{
-				lvrecordsettingArray = new LVRecordSetting(instrument, this.settings["OnTimeInS"].DisplayName, "s", "");
-				setting.Add(lvrecordsettingArray);
+				recordSetting = new LVRecordSetting(instrument, this.settings["OnTimeInS"].DisplayName, "s", "");
+				setting.Add(recordSetting);
 			}
 			//Motor Full Load Amps
 			if (this.settings["MotorFullLoadAmps"].Visible) 
 			{
-				lvrecordsettingArray = new LVRecordSetting(instrument, this.settings["MotorFullLoadAmps"].DisplayName, "A", "");
-				setting.Add(lvrecordsettingArray);
+				recordSetting = new LVRecordSetting(instrument, this.settings["MotorFullLoadAmps"].DisplayName, "A", "");
+				setting.Add(recordSetting);
 			}
 			//TStart
 			if (this.settings["TStart"].Visible) 
 			{
-				lvrecordsettingArray = new LVRecordSetting(instrument, this.settings["TStart"].DisplayName, "s", "");
-				setting.Add(lvrecordsettingArray);
+				recordSetting = new LVRecordSetting(instrument, this.settings["TStart"].DisplayName, "s", "");
+				setting.Add(recordSetting);
 			}
 		} // end GetTableSetting
 		
@@ -851,25 +851,25 @@ namespace RaltaLia.Instruments.CalsaRen
 		private void AddRecord(ref ArrayList data, string text, string obj)
 		{
 			string instrument = CalsaRen.GetApp().GetType().Name;
-			float temp;
+			float value;
 			try 
 			{
 				// Convert.ToSingle uses the current culture, so text with a different decimal
 				// separator, or text that is not a number, is recorded as 0 instead of failing the
 				// whole record.
-				temp = Convert.ToSingle(obj);
+				value = Convert.ToSingle(obj);
 			}
 			catch 
 			{
-				temp = 0;
+				value = 0;
 			}
-			LVRecordData lvrecorddata = new LVRecordData(instrument, text, temp);
-			data.Add(lvrecorddata);
+			LVRecordData recordData = new LVRecordData(instrument, text, value);
+			data.Add(recordData);
 		} // end AddRecord
 		private void SelectStartOrStopMeter()
 		{
 			LVEmsThyristor.FunctionType function = (LVEmsThyristor.FunctionType)this.settings["ThyristorType"].Value;	
-			StartStopStatus start_Stop = (StartStopStatus)this.settings["StartStop"].Value;
+			StartStopStatus startStop = (StartStopStatus)this.settings["StartStop"].Value;
 			LVEmsThyristor.ControlInputEnum controlInput = (LVEmsThyristor.ControlInputEnum)this.settings["ControlInput"].Value;
 
 			LVEmsThyristor.CtrlModeSinglePhase ctrlMode1Ph = (LVEmsThyristor.CtrlModeSinglePhase)this.settings["CtrlModeSinglePhase"].Value;
@@ -886,7 +886,7 @@ namespace RaltaLia.Instruments.CalsaRen
 				StartContinuousRefresh();
 			}
 			else
-			if (start_Stop == StartStopStatus.ON)
+			if (startStop == StartStopStatus.ON)
 			{
 				// While started, the on-time modes and control pulses refresh continuously. The
 				// firing-angle modes refresh continuously only when the control input is not

@@ -1846,12 +1846,12 @@ namespace RaltaLia.Instruments.CalsaRen
         /// </summary>
         private void OnTimerRange(object source, ElapsedEventArgs e)
         {
-            CalsaRen vApp = (CalsaRen)(LVApp.GetApp(typeof(CalsaRen)));
+            CalsaRen instrument = (CalsaRen)LVApp.GetApp(typeof(CalsaRen));
 
-            LVModule iModule = CalsaRen.GetApp().Module;
-            CalsaRenModuleForm moduleForm = (CalsaRenModuleForm)iModule.ModuleForm;
+            LVModule module = CalsaRen.GetApp().Module;
+            CalsaRenModuleForm moduleForm = (CalsaRenModuleForm)module.ModuleForm;
             LVEmsThyristor.FunctionType fct = (LVEmsThyristor.FunctionType)this["ThyristorType"].Value;
-            IFactory acqFactory = iModule.AcqFactory;
+            IFactory acqFactory = module.AcqFactory;
             IEmsDaiController daiController = (IEmsDaiController)acqFactory.GetMultiInstanceOf(typeof(IEmsDaiController), module9063Index);
 
             // Stop first so the 1000 ms interval cannot fire again while this pass is still
@@ -2020,11 +2020,11 @@ namespace RaltaLia.Instruments.CalsaRen
                         // Modal box shown with the module form as owner; the timer is already
                         // stopped, so ticks cannot pile up behind it.
                         MessageBox.Show(moduleForm, msg, Strings.LKEY_102, MessageBoxButtons.OK);
-                        vApp.SendRangeUpdateNeeded(LVEmsGlobal.RangeSelection.DAIFlip);
+                        instrument.SendRangeUpdateNeeded(LVEmsGlobal.RangeSelection.DAIFlip);
                     }
                     else
                     {
-                        vApp.SendRangeUpdateNeeded(LVEmsGlobal.RangeSelection.DAIFlip);
+                        instrument.SendRangeUpdateNeeded(LVEmsGlobal.RangeSelection.DAIFlip);
                     }
                 }
             }
@@ -2038,11 +2038,11 @@ namespace RaltaLia.Instruments.CalsaRen
                             Strings.RangeWillBeChange;
 
                         MessageBox.Show(moduleForm, msg, Strings.LKEY_102, MessageBoxButtons.OK);
-                        vApp.SendRangeUpdateNeeded(LVEmsGlobal.RangeSelection.ManbyAuto);
+                        instrument.SendRangeUpdateNeeded(LVEmsGlobal.RangeSelection.ManbyAuto);
                     }
                     else
                     {
-                        vApp.SendRangeUpdateNeeded(LVEmsGlobal.RangeSelection.ManbyAuto);
+                        instrument.SendRangeUpdateNeeded(LVEmsGlobal.RangeSelection.ManbyAuto);
                     }
                 }
             }
@@ -2068,19 +2068,19 @@ namespace RaltaLia.Instruments.CalsaRen
                         string msg = Strings.WarningRangeE4L + "\n\n" +
                             Strings.RangeChangingOption;
 
-                        DialogResult Result = MessageBox.Show(moduleForm, msg, Strings.LKEY_102,
+                        DialogResult result = MessageBox.Show(moduleForm, msg, Strings.LKEY_102,
                             MessageBoxButtons.YesNo);
 
                         // Answering No leaves the range as it is, so Start/Stop stays locked until
                         // the range is changed some other way.
-                        if (Result == DialogResult.Yes)
+                        if (result == DialogResult.Yes)
                         {
-                            vApp.SendRangeUpdateNeeded(LVEmsGlobal.RangeSelection.DAIFlipManbyAuto);
+                            instrument.SendRangeUpdateNeeded(LVEmsGlobal.RangeSelection.DAIFlipManbyAuto);
                         }
                     }
                     else
                     {
-                        vApp.SendRangeUpdateNeeded(LVEmsGlobal.RangeSelection.DAIFlipManbyAuto);
+                        instrument.SendRangeUpdateNeeded(LVEmsGlobal.RangeSelection.DAIFlipManbyAuto);
                     }
                 }
             }

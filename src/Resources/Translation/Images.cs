@@ -20,7 +20,7 @@ namespace RaltaLia.Instruments.CalsaRen.Resources.Translation
         /// The entry executable's folder with a trailing backslash. It is computed once, when the
         /// class is first used.
         /// </summary>
-        static string entryAssemblyName = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\";
+        static string entryAssemblyFolder = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\";
 
         /// <summary>
         /// Two-letter ISO language name of the UI culture. It names the satellite subfolder, so
@@ -39,7 +39,7 @@ namespace RaltaLia.Instruments.CalsaRen.Resources.Translation
         {
             get
             {
-                return entryAssemblyName + Images.Culture + Images.res;
+                return entryAssemblyFolder + Images.Culture + Images.res;
             }
         }
 
@@ -64,7 +64,7 @@ namespace RaltaLia.Instruments.CalsaRen.Resources.Translation
                 {
                     // Falls back to the "en" subfolder. If that file is also missing, this
                     // LoadFrom throws and the exception leaves the getter.
-                    resAssembly = Assembly.LoadFrom(Images.entryAssemblyName + "en\\" + Images.res);
+                    resAssembly = Assembly.LoadFrom(Images.entryAssemblyFolder + "en\\" + Images.res);
                     Trace.WriteLine("CalsaRenImageRes: " + ex.ToString());
                 }
 

@@ -116,7 +116,7 @@ namespace RaltaLia.Instruments.CalsaRen
 
 			this.Activated += new EventHandler(CalsaRenModuleForm_Activated);
 			this.Deactivate += new EventHandler(CalsaRenModuleForm_Deactivate);
-		} // end CalsaRenForm
+		} // end CalsaRenModuleForm
 		
 		/// <summary> 
 		/// Translates the displayed items of the form.
@@ -172,12 +172,12 @@ namespace RaltaLia.Instruments.CalsaRen
 		public CalsaRenGraphicPanel ThyristorCtrlGraphicPanel { get { return this.thyristorCtrlGraphic; } }
 
         /// <summary>
-        /// Gives a ference of the connections form.
+        /// Gives a reference of the connections form.
         /// </summary>
         public CalsaRenConnectionsForm ConnectionsForm { get { return this.connectionsForm; } }
 
         /// <summary>
-        /// Gives a ference of the diagram panel.
+        /// Gives a reference of the diagram panel.
         /// </summary>
         public CalsaRenDiagramPanel DiagramPanel { get { return this.diagramPanel; } }
       
@@ -484,7 +484,7 @@ namespace RaltaLia.Instruments.CalsaRen
 			settings.SetACNetwork(network);
 			this.Refresh();
 
-		} // end SetNetword
+		} // end SetACNetwork
 
 		public void SetModule9063Index(int index)
 		{
@@ -874,7 +874,7 @@ namespace RaltaLia.Instruments.CalsaRen
 
 			LVEmsThyristor.CtrlModeSinglePhase ctrlMode1Ph = (LVEmsThyristor.CtrlModeSinglePhase)this.settings["CtrlModeSinglePhase"].Value;
 			LVEmsThyristor.CtrlModeThreePhase ctrlMode3Ph = (LVEmsThyristor.CtrlModeThreePhase)this.settings["CtrlModeThreePhase"].Value;
-			// The 12-pulse and 24-pulse lag functions always refresh continuously, whether the
+			// The chopper and motor pack functions always refresh continuously, whether the
 			// thyristors are started or stopped.
 			if (function == LVEmsThyristor.FunctionType.DcChopperControl)
 			{
